@@ -43,12 +43,12 @@ namespace StockTaker
 		
 		 private void Page_Load(object sender, System.EventArgs e)
 		{
-			//Check if the user is in User Role
+			//Check if the user is in Receiver Role
             System.Security.Principal.GenericPrincipal User = this.User as System.Security.Principal.GenericPrincipal;
 
             if (User != null)
             {
-                if (!User.IsInRole(UserType.User.ToString()))
+                if (!User.IsInRole(UserType.Receiver.ToString()))
                 {
                     FormsAuthentication.SignOut();
                     Response.Redirect("MainForm.aspx");

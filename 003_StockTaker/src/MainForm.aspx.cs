@@ -69,6 +69,9 @@ namespace StockTaker
             this.m_DbConnection = new System.Data.OleDb.OleDbConnection();
             this.cmdDelDetails.Click += new System.Web.UI.ImageClickEventHandler(this.cmdDelDetails_Click);
             this.cmdDelivPersonnel.Click += new System.Web.UI.ImageClickEventHandler(this.cmdDelivPersonnel_Click);
+            this.cmdViewSchedule.Click += new System.Web.UI.ImageClickEventHandler(this.cmdViewSchedule_Click);
+            this.cmdManageScheds.Click += new System.Web.UI.ImageClickEventHandler(this.cmdManageScheds_Click);
+            this.cmdManageSchedUsers.Click += new System.Web.UI.ImageClickEventHandler(this.cmdManageSchedUsers_Click);
 
             this.m_UserSelect.CommandText = "SELECT UR_Name, UR_Password, UR_Type FROM Users " + 
                                             "WHERE (UCASE(UR_Name) = UCASE(?)) AND (StrComp(UR_Password, ?, 0)) = 0";
@@ -93,7 +96,7 @@ namespace StockTaker
         private void cmdDelDetails_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
 
-            string szCurrRole = UserType.User.ToString();
+            string szCurrRole = UserType.Receiver.ToString();
             try
             {
                 //Encrypt a new login cookie
@@ -117,7 +120,7 @@ namespace StockTaker
 
         private void cmdDelivPersonnel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            string szCurrRole = UserType.User.ToString();
+            string szCurrRole = UserType.Receiver.ToString();
             
             try
             {
@@ -143,7 +146,7 @@ namespace StockTaker
         private void cmdViewSchedule_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
 
-            string szCurrRole = UserType.NotInUse.ToString();
+            string szCurrRole = UserType.User.ToString();
             try
             {
                 //Encrypt a new login cookie

@@ -10,7 +10,6 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using StLibrary.JetDAO;
 using System.Configuration;
 
 namespace StockTaker {

@@ -75,7 +75,7 @@ namespace StockTaker
 		protected System.Web.UI.WebControls.CustomValidator facilityCustValidator;
 		protected System.Web.UI.WebControls.CustomValidator dayCustValidator;
 		protected System.Web.UI.WebControls.RequiredFieldValidator schedCartReqValidator;
-		protected Lornebex.Validators.ListBoxValidator schedCartListValidator;
+		protected StockTaker.ListBoxValidator schedCartListValidator;
 		protected System.Data.OleDb.OleDbCommand m_DescriptionUpdateCmd;
 		protected System.Data.OleDb.OleDbCommand oleDbSelectCommand3;
 		protected System.Data.OleDb.OleDbCommand oleDbInsertCommand2;

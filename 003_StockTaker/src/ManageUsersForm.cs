@@ -171,9 +171,9 @@ namespace StockTaker
             mbxMessageBox.Text = "";
             mbxConfirmDeleteBox.Text = "";
 
-            //Check to see if current logged user is administrator
+            //Check to see if current logged user is a manager
             IPrincipal principal = HttpContext.Current.User;
-            if (principal == null || !principal.IsInRole("Administrator"))
+            if (principal == null || !principal.IsInRole("Manager"))
             {
                 //Logout and redirect to Main Page
                 FormsAuthentication.SignOut();

@@ -201,7 +201,7 @@ namespace StockTaker
 			    
 			    if(myPrincipal != null)
 			    { 
-			        if (!myPrincipal.IsInRole(UserType.Admin.ToString()))
+			        if (!myPrincipal.IsInRole(UserType.Receiver.ToString()))
 			        {     
 			            FormsAuthentication.SignOut();
 			            Response.Redirect("MainForm.aspx");       
