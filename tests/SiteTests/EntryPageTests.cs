@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace SiteTests
+{
+    public class EntryPageTests
+    {
+        [Fact]
+        public void MainPageShowsItsMenu()
+        {
+            var b = new Browser();
+            b.Get("");
+            Assert.Equal("/MainForm.aspx", b.Url.AbsolutePath);
+            foreach (string item in new[] { "View Schedule", "Manage Schedules", "Manage Users", "Inventory Locations", "Delivery Details", "Delivery Personnel" })
+                Assert.Contains("alt=\"" + item + "\"", b.Html);
+        }
+
+        static Browser LoginFromManageSchedules()
+        {
+            var b = new Browser();
+            b.Get("MainForm.aspx");
+            b.Click("cmdManageScheds");
+            Assert.Equal("/LoginForm.aspx", b.Url.AbsolutePath);
+            return b;
+        }
+
+        [Fact]
+        public void ManagerLoginGoesOnToManageSchedules()
+        {
+            Browser b = LoginFromManageSchedules();
+            b.Post("txtUserName", "manager", "txtPassword", "manager", "cmdLogin", "Log in");
+            Assert.Equal("/ManageScheduleForm.aspx", b.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            Browser b = LoginFromManageSchedules();
+            b.Post("txtUserName", "manager", "txtPassword", "Manager", "cmdLogin", "Log in");
+            Assert.Equal("/LoginForm.aspx", b.Url.AbsolutePath);
+            Assert.Contains("Invalid user name or password.", b.Html);
+        }
+
+        [Fact]
+        public void LoginCancelReturnsToMainPage()
+        {
+            Browser b = LoginFromManageSchedules();
+            b.Post("cmdCancel", "Cancel");
+            Assert.Equal("/MainForm.aspx", b.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void NewsIsTheFeedFile()
+        {
+            var b = new Browser();
+            b.Get("RssProxy.aspx");
+            string feed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/feed/news.xml");
+            Assert.Equal(File.ReadAllText(feed), b.Html);
+        }
+
+        [Fact]
+        public void ErrorShowsOnErrorFormAndOkReturnsToMainPage()
+        {
+            var b = new Browser();
+            b.Get("MainForm.aspx");
+            b.Post("__VIEWSTATE", "broken", "cmdViewSchedule.x", "1", "cmdViewSchedule.y", "1");
+            Assert.Contains("<span id=\"lblError\" style=\"color:Red;\">Error: ", b.Html);
+            b.Post("cmdOk", "OK");
+            Assert.Equal("/MainForm.aspx", b.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void HelpExitPointsBackAtItsOpener()
+        {
+            var b = new Browser();
+            b.Get("MainForm.aspx");
+            b.Click("cmdViewSchedule");
+            Uri opener = b.Url;
+            b.Get("HelpForm.aspx");
+            Assert.Contains("<a id=\"hlkExit\" href=\"" + opener + "\">Exit</a>", b.Html);
+        }
+    }
+}
