@@ -156,7 +156,7 @@ namespace StockTaker
                     FileUpload1.SaveAs(szTemp + szFileName);
                     Label1.Text = "File name: " +
                          FileUpload1.PostedFile.FileName + ", " +
-                         FileUpload1.PostedFile.ContentLength + " kb<br>";
+                         FileUpload1.PostedFile.ContentLength + " bytes<br>";
                 }
                 catch (Exception ex)
                 {
