@@ -249,8 +249,6 @@ namespace StockTaker
 					this.daDeptPo.SelectCommand.Parameters["DP_DT_ID"].Value	= "%";
 					this.daDeptPo.SelectCommand.Parameters["StartDate"].Value	= k_szDefaultStartDate;
 					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= DateTime.Today.ToString("#MM/dd/yyyy#");
-					// test
-					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= "#2010/05/30#";
 					daDeptPo.Fill(dsDeptPo);
 
 					this.dgPOs.DataSource = dsDeptPo.Tables[0];
@@ -326,7 +324,6 @@ namespace StockTaker
 						try
 						{
 							daDeptPo.SelectCommand.Parameters["EndDate"].Value	= Convert.ToDateTime(this.txtEndDate.Text).ToString("#MM/dd/yyyy#");
-							daDeptPo.SelectCommand.Parameters["EndDate"].Value		= "#2015/05/30#";
 						}
 						catch(Exception ex)
 						{
@@ -424,9 +421,6 @@ namespace StockTaker
 						daDeptPo.SelectCommand.Parameters["DP_DT_ID"].Value	= "%";
 					}
 
-					//test
-					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= "#2015/05/30#";
-				
 					daDeptPo.Fill(dsDeptPo);
 					this.dgPOs.DataSource = dsDeptPo.Tables[0];
 					this.dgPOs.DataBind();		
@@ -449,6 +443,7 @@ namespace StockTaker
 					this.txtEndDate.Text = String.Empty;
 					this.cmdSelectEnd.Visible = false;
 					this.lblDateRangeErr.Visible = false;
+					this.dgPOs.Visible = true;
 
 					this.daDeptPo.SelectCommand.Parameters["StartDate"].Value = k_szDefaultStartDate;
 					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value = DateTime.Today.ToString("#MM/dd/yyyy#");
