@@ -1,0 +1,234 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Npgsql;
+using Xunit;
+
+namespace SiteTests
+{
+    /// <summary>Health facilities (ManageFacilitiesForm) and stock lists (ManageCartsForm).</summary>
+    public class FacilityCartTests
+    {
+        static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("PGDATABASE") ?? "stocktaker_test") +
+            ";Username=stocktaker;Password=stocktaker";
+
+        // The message the site shows for a SchedulerStrings key.
+        static string Msg(string key)
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            return XDocument.Load(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")).Root.Elements("data")
+                .Single(d => (string)d.Attribute("name") == key).Element("value").Value;
+        }
+
+        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper();
+
+        static Browser Page(string page)
+        {
+            var b = new Browser();
+            b.LogIn("cmdManageScheds");
+            b.Get(page);
+            return b;
+        }
+
+        // Folders \tmp\sttest\<id>\in\ and \out\ made on disk, as the site reads them under MONO_IOMAP=all.
+        static string Folder(string id, string name)
+        {
+            Directory.CreateDirectory("/tmp/sttest/" + id + "/" + name);
+            return "\\tmp\\sttest\\" + id + "\\" + name + "\\";
+        }
+
+        // Adds a facility through the page (named to sort first, so others' facilities don't shift the list).
+        static string AddFacility(Browser b)
+        {
+            string id = Unique("F");
+            b.Post("cmdAdd", "Add");
+            b.Post("txtId", id, "txtDescription", "! " + id, "txtMIF", Folder(id, "in"), "txtMOF", Folder(id, "out"), "cmdSave", "Save");
+            Assert.Contains(Msg("SuccAddNewRecHfFrm"), b.Html);
+            return id;
+        }
+
+        static string AddCart(Browser b, string facility)
+        {
+            string id = Unique("C");
+            b.Post("cmdAdd", "Add");
+            b.Post("txtCartId", id, "txtCartDescription", "List " + id, "cboFacilities", facility, "cmdSave", "Save");
+            Assert.Contains(Msg("SuccAddNewRecCrtFrm"), b.Html);
+            return id;
+        }
+
+        // Enters Edit or Delete mode on the stock lists page and picks the cart (the list posts back).
+        static void SelectCart(Browser b, string mode, string cart)
+        {
+            b.Post(mode, mode);
+            b.Post("cboCarts", cart, "__EVENTTARGET", "cboCarts");
+        }
+
+        static void Schedule(string cart, string facility)
+        {
+            using (var connection = new NpgsqlConnection(Db))
+            {
+                connection.Open();
+                var insert = new NpgsqlCommand("WITH s AS (INSERT INTO Schedule (SH_DayOfWeek, HF_ID, SH_Description) VALUES (1, @hf, 'Test') " +
+                    "RETURNING SH_ID) INSERT INTO ScheduleItem (CT_ID, SH_ID) SELECT @ct, SH_ID FROM s", connection);
+                insert.Parameters.AddWithValue("ct", cart);
+                insert.Parameters.AddWithValue("hf", facility);
+                insert.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void FacilityAddIsListedInTheGrid()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            b.Get("ManageFacilitiesForm.aspx");
+            Assert.Matches(">" + id + "</td>\\s*<td>! " + id + "</td>", b.Html);
+        }
+
+        [Fact]
+        public void FacilityAddRefusesBadIdsAndFolders()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            b.Post("txtId", "a!", "txtDescription", "x", "txtMIF", "\\tmp\\sttest\\missing" + id + "\\", "txtMOF", "\\tmp\\sttest",
+                "txtNprPath", "\\", "cmdSave", "Save");
+            Assert.Contains(Msg("IdFormatHfFrm"), b.Html);
+            Assert.Contains("Input folder: " + Msg("InvMifMofDir"), b.Html);
+            Assert.Contains("Output folder: " + Msg("InvFolderPathFormat"), b.Html);
+            Assert.Contains("NPR folder: " + Msg("InvFolderInvalid"), b.Html);
+
+            b.Post("txtId", id, "txtDescription", "x", "txtMIF", Folder(id, "in"), "txtMOF", "\\tmp/sttest\\", "txtNprPath", "", "cmdSave", "Save");
+            Assert.Contains(Msg("InvHfIdNotUniqueHfForm"), b.Html);
+            Assert.Contains("Output folder: " + Msg("InvUncInvalidChars"), b.Html);
+            Assert.DoesNotContain(Msg("SuccAddNewRecHfFrm"), b.Html);
+        }
+
+        [Fact]
+        public void FacilityEditFromTheDropdown()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            b.Post("cmdEdit", "Edit");
+            b.Post("cboFacilities", id, "btnFacilitySelect", "Select");
+            Assert.Contains("value=\"\\tmp\\sttest\\" + id + "\\in\\\"", b.Html);
+            b.Post("txtDescription", "! renamed " + id, "cmdSave", "Save");
+            Assert.Contains(Msg("SuccUpdRecHfForm"), b.Html);
+            Assert.Contains("<td>! renamed " + id + "</td>", b.Html);
+        }
+
+        [Fact]
+        public void FacilityEditFromTheGridsEditButton()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            b.Get("ManageFacilitiesForm.aspx");
+            string edit = Regex.Match(b.Html, ">" + id + "</td>.*?__doPostBack\\((?:'|&#39;)([^'&]+)", RegexOptions.Singleline).Groups[1].Value;
+            b.Post("__EVENTTARGET", edit);
+            Assert.Equal(id, b.FormFields()["txtId"]);
+            b.Post("txtDescription", "! grid " + id, "cmdSave", "Save");
+            Assert.Contains(Msg("SuccUpdRecHfForm"), b.Html);
+            Assert.Contains("<td>! grid " + id + "</td>", b.Html);
+        }
+
+        [Fact]
+        public void FacilityDeleteAfterConfirmation()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            b.Post("cmdDelete", "Delete");
+            b.Post("cboFacilities", id, "btnFacilitySelect", "Select");
+            b.Post("cmdDeleteRecord", "Delete");
+            Assert.Contains("Are you sure you want to delete this health facility?", b.Html);
+            b.Post("DELETE_HIDDEN_FIELD", "1");
+            Assert.Contains(Msg("SuccDelRecHfForm"), b.Html);
+            Assert.DoesNotContain(id, b.Html);
+        }
+
+        [Fact]
+        public void FacilityDeleteRefusedWhileAStockListUsesIt()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string id = AddFacility(b);
+            AddCart(Page("ManageCartsForm.aspx"), id);
+            b.Post("cmdDelete", "Delete");
+            b.Post("cboFacilities", id, "btnFacilitySelect", "Select");
+            b.Post("cmdDeleteRecord", "Delete");
+            Assert.Contains(Msg("FailDelHfHasCartsHfFrm"), b.Html);
+            Assert.DoesNotContain("Are you sure", b.Html);
+        }
+
+        [Fact]
+        public void CartAddIsListed()
+        {
+            string facility = AddFacility(Page("ManageFacilitiesForm.aspx"));
+            var b = Page("ManageCartsForm.aspx");
+            string cart = AddCart(b, facility);
+            SelectCart(b, "cmdEdit", cart);
+            Assert.Equal("List " + cart, b.FormFields()["txtCartDescription"]);
+            Assert.Equal(facility, b.FormFields()["cboFacilities"]);
+        }
+
+        [Fact]
+        public void CartAddRefusesBadOrDuplicateIds()
+        {
+            string facility = AddFacility(Page("ManageFacilitiesForm.aspx"));
+            var b = Page("ManageCartsForm.aspx");
+            string cart = AddCart(b, facility);
+            b.Post("txtCartId", "bad!", "cboFacilities", facility, "cmdSave", "Save");
+            Assert.Contains(Msg("IdFormatCrtFrm"), b.Html);
+            b.Post("txtCartId", cart, "cboFacilities", facility, "cmdSave", "Save");
+            Assert.Contains(Msg("InvCartIdNotUniqueCrtFrm"), b.Html);
+            Assert.DoesNotContain(Msg("SuccAddNewRecCrtFrm"), b.Html);
+        }
+
+        [Fact]
+        public void CartEditMovesItToAnotherFacilityUnlessScheduled()
+        {
+            var f = Page("ManageFacilitiesForm.aspx");
+            string first = AddFacility(f), second = AddFacility(f);
+            var b = Page("ManageCartsForm.aspx");
+            string cart = AddCart(b, first);
+            SelectCart(b, "cmdEdit", cart);
+            b.Post("txtCartDescription", "Moved", "cboFacilities", second, "cmdSave", "Save");
+            Assert.Contains(Msg("SuccUpdRecCrtFrm"), b.Html);
+            b.Post("cboCarts", cart, "__EVENTTARGET", "cboCarts");
+            Assert.Equal("Moved", b.FormFields()["txtCartDescription"]);
+            Assert.Equal(second, b.FormFields()["cboFacilities"]);
+
+            Schedule(cart, second);
+            b.Post("cboFacilities", first, "cmdSave", "Save");
+            Assert.Contains(Msg("InvUpdRecNewHfCrtFrm"), b.Html);
+        }
+
+        [Fact]
+        public void CartDeleteAfterConfirmation()
+        {
+            string facility = AddFacility(Page("ManageFacilitiesForm.aspx"));
+            var b = Page("ManageCartsForm.aspx");
+            string cart = AddCart(b, facility);
+            SelectCart(b, "cmdDelete", cart);
+            b.Post("cmdDeleteRecord", "Delete");
+            Assert.Contains("Are you sure you want to delete this stock list?", b.Html);
+            b.Post("DELETE_HIDDEN_FIELD", "1");
+            Assert.Contains(Msg("SuccDelRecCrtFrm"), b.Html);
+            Assert.DoesNotContain(">" + cart + "</option>", b.Html);
+        }
+
+        [Fact]
+        public void CartDeleteRefusedWhileScheduled()
+        {
+            string facility = AddFacility(Page("ManageFacilitiesForm.aspx"));
+            var b = Page("ManageCartsForm.aspx");
+            string cart = AddCart(b, facility);
+            Schedule(cart, facility);
+            SelectCart(b, "cmdDelete", cart);
+            b.Post("cmdDeleteRecord", "Delete");
+            Assert.Contains(Msg("MngCrtCartIsScheduled"), b.Html);
+            Assert.DoesNotContain("Are you sure", b.Html);
+        }
+    }
+}
