@@ -41,7 +41,7 @@
             </table>
         </asp:Panel>
         <p><a href="RssProxy.aspx">News</a></p>
-        <p><asp:Label ID="lblVersion" runat="server" Text="Version 1.0" /></p>
+        <p><asp:Label ID="lblVersion" runat="server" /></p>
     </form>
 </body>
 </html>
