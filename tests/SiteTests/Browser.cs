@@ -44,10 +44,11 @@ namespace SiteTests
                 else
                     form[name] = fields[i + 1];
             }
-            string action = HttpUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase).Groups[1].Value);
-            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(Url, action)) { Content = new FormUrlEncodedContent(form) };
-            return Send(request);
+            return Send(new HttpRequestMessage(HttpMethod.Post, Action) { Content = new FormUrlEncodedContent(form) });
         }
+
+        /// <summary>Where the page's form posts to.</summary>
+        public Uri Action => new Uri(Url, HttpUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase).Groups[1].Value));
 
         /// <summary>Clicks an image button: its name.x and name.y.</summary>
         public string Click(string imageButton)

@@ -1,13 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Xml.Linq;
-using Npgsql;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
@@ -15,31 +13,6 @@ namespace SiteTests
     /// over deliverers and deliveries that each test writes into the database as the handhelds do.</summary>
     public class DeliveryTests
     {
-        static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("PGDATABASE") ?? "stocktaker_test") +
-            ";Username=stocktaker;Password=stocktaker";
-
-        // The site's web root (003_StockTaker/src), found above the test's folder.
-        static readonly string WebRoot = Path.Combine(Enumerable.Range(0, 10)
-            .Select(i => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Concat(Enumerable.Repeat("../", i)))))
-            .First(d => Directory.Exists(Path.Combine(d, "003_StockTaker"))), "003_StockTaker", "src");
-
-        static string NewId(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static string Message(string key) =>
-            XDocument.Load(Path.Combine(WebRoot, "SchedulerStrings.resx")).Root.Elements("data").First(d => (string)d.Attribute("name") == key).Element("value").Value;
-
-        static object Sql(string sql, params object[] values)
-        {
-            using (var connection = new NpgsqlConnection(Db))
-            {
-                connection.Open();
-                var command = new NpgsqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("p" + i, values[i]);
-                return command.ExecuteScalar();
-            }
-        }
-
         // A deliverer: a Users row with the StockReceiver role.
         static int Deliverer(string first, string last)
         {
@@ -51,20 +24,12 @@ namespace SiteTests
         // A delivered PO of department dept (made if new) with one line item; returns the PO id.
         static string Delivery(string dept, int deliverer, DateTime date, bool delivered = true, string signature = "")
         {
-            string po = NewId("P");
+            string po = Unique("P");
             Sql("INSERT INTO Department (DT_ID, DT_DeptName) SELECT @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM Department WHERE DT_ID = @p0)", dept, "Dept " + dept);
             Sql("INSERT INTO DeptPo (DP_PO_ID, DP_DT_ID, DP_UR_ID, DP_DelDate, DP_Status, DP_SigFileName) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
                 po, dept, deliverer, date, delivered, signature);
             Sql("INSERT INTO LineItem (LI_PO_ID, LI_DT_ID, LI_ItemNo, LI_ItemDesc, LI_Quantity) VALUES (@p0, @p1, '4871', @p2, 3)", po, dept, "Gauze " + po);
             return po;
-        }
-
-        static Browser Open(string mainFormButton)
-        {
-            var b = new Browser();
-            b.Get("MainForm.aspx");
-            b.Click(mainFormButton);
-            return b;
         }
 
         // Picks a day of this or an earlier month in SelectDeliveryForm's calendar after its start or end date button,
@@ -78,19 +43,11 @@ namespace SiteTests
             b.Post("__EVENTTARGET", "calDateSelect", "__EVENTARGUMENT", arg);
         }
 
-        // The name of the button captioned caption in the grid row that holds text.
-        static string RowButton(Browser b, string text, string caption)
-        {
-            string row = Regex.Match(b.Html, "<tr(?:(?!</tr>).)*?" + Regex.Escape(text) + ".*?</tr>", RegexOptions.Singleline).Value;
-            string button = Regex.Match(row, "<input[^>]*value=\"" + caption + "\"[^>]*>").Value;
-            return Regex.Match(button, "name=\"([^\"]+)\"").Groups[1].Value;
-        }
-
         [Fact]
         public void DeliveryDetailsListsDeliveriesUpToTodayAndByDepartment()
         {
-            string dept = NewId("D"), other = NewId("D");
-            int deliverer = Deliverer("Dana", NewId("L"));
+            string dept = Unique("D"), other = Unique("D");
+            int deliverer = Deliverer("Dana", Unique("L"));
             string old = Delivery(dept, deliverer, new DateTime(2009, 6, 1));
             string today = Delivery(other, deliverer, DateTime.Today);
             string tomorrow = Delivery(dept, deliverer, DateTime.Today.AddDays(1));
@@ -108,8 +65,8 @@ namespace SiteTests
         [Fact]
         public void DeliveryDetailsNarrowsToADateRangeAndClearRestoresAllDates()
         {
-            string dept = NewId("D");
-            int deliverer = Deliverer("Dale", NewId("L"));
+            string dept = Unique("D");
+            int deliverer = Deliverer("Dale", Unique("L"));
             DateTime month = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddMonths(-1);
             string early = Delivery(dept, deliverer, month.AddDays(4));
             string late = Delivery(dept, deliverer, month.AddDays(14));
@@ -134,7 +91,7 @@ namespace SiteTests
         [Fact]
         public void OpeningADeliveryShowsItsDetailsItemsAndSignature()
         {
-            string dept = NewId("D"), last = NewId("L"), signature = NewId("S") + ".gif";
+            string dept = Unique("D"), last = Unique("L"), signature = Unique("S") + ".gif";
             string file = Path.Combine(WebRoot, "Signatures", signature);
             File.Copy(Path.Combine(WebRoot, "images", "placeholder.gif"), file);
             try
@@ -163,7 +120,7 @@ namespace SiteTests
         [Fact]
         public void ARefusedDeliveryWithoutSignatureSaysRefused()
         {
-            string po = Delivery(NewId("D"), Deliverer("Dick", NewId("L")), new DateTime(2021, 2, 4), false);
+            string po = Delivery(Unique("D"), Deliverer("Dick", Unique("L")), new DateTime(2021, 2, 4), false);
             Browser b = Open("cmdDelDetails");
             b.Get(HttpUtility.HtmlDecode(Regex.Match(b.Html, "href=\"(ViewDeliveryForm\\.aspx\\?PoId=" + po + "[^\"]*)\"").Groups[1].Value));
             Assert.Contains("Refused", b.Html);
@@ -174,8 +131,8 @@ namespace SiteTests
         public void APoThatDoesNotExistSaysSo()
         {
             Browser b = Open("cmdDelDetails");
-            b.Get("ViewDeliveryForm.aspx?PoId=" + NewId("X") + "&DtId=" + NewId("X"));
-            Assert.Contains(Message("VwDelNoDelInfo"), b.Html);
+            b.Get("ViewDeliveryForm.aspx?PoId=" + Unique("X") + "&DtId=" + Unique("X"));
+            Assert.Contains(Msg("VwDelNoDelInfo"), b.Html);
         }
 
         [Fact]
@@ -189,10 +146,10 @@ namespace SiteTests
         [Fact]
         public void AddsADelivererWithBothNames()
         {
-            string first = NewId("F"), last = NewId("L");
+            string first = Unique("F"), last = Unique("L");
             Browser b = Open("cmdDelivPersonnel");
             b.Post("txtFirstName", first, "cmdAdd", "Add");
-            Assert.Contains(Message("MgDlvrFNameLNameReq"), b.Html);
+            Assert.Contains(Msg("MgDlvrFNameLNameReq"), b.Html);
             Assert.Equal(0L, Sql("SELECT COUNT(*) FROM Users WHERE UR_FirstName = @p0", first));
 
             b.Post("txtFirstName", first, "txtLastName", last, "cmdAdd", "Add");
@@ -203,20 +160,20 @@ namespace SiteTests
         [Fact]
         public void EditsADelivererAfterConfirming()
         {
-            string first = NewId("F"), renamed = NewId("F");
-            int id = Deliverer(first, NewId("L"));
+            string first = Unique("F"), renamed = Unique("F");
+            int id = Deliverer(first, Unique("L"));
             Browser b = Open("cmdDelivPersonnel");
 
-            b.Post(RowButton(b, first, "Edit"), "Edit");
-            Assert.Contains(Message("MgDlvrConfirmEdit"), b.Html);
+            b.Post(RowInput(b, first, "Edit"), "Edit");
+            Assert.Contains(Msg("MgDlvrConfirmEdit"), b.Html);
             Assert.DoesNotContain("txtEditFirstName", b.Html);
             b.Post("EDIT_HIDDEN_FIELD", "1");
-            b.Post(RowButton(b, first, "Cancel"), "Cancel");
+            b.Post(RowInput(b, first, "Cancel"), "Cancel");
             Assert.DoesNotContain("txtEditFirstName", b.Html);
 
-            b.Post(RowButton(b, first, "Edit"), "Edit");
+            b.Post(RowInput(b, first, "Edit"), "Edit");
             b.Post("EDIT_HIDDEN_FIELD", "1");
-            b.Post("txtEditFirstName", renamed, "txtEditLastName", "Smith", RowButton(b, first, "Update"), "Update");
+            b.Post("txtEditFirstName", renamed, "txtEditLastName", "Smith", RowInput(b, first, "Update"), "Update");
             Assert.Contains(renamed, b.Html);
             Assert.Equal(renamed + " Smith", Sql("SELECT UR_FirstName || ' ' || UR_LastName FROM Users WHERE UR_ID = @p0", id));
         }
@@ -224,12 +181,12 @@ namespace SiteTests
         [Fact]
         public void DeletesADelivererAfterConfirming()
         {
-            string first = NewId("F");
-            int id = Deliverer(first, NewId("L"));
+            string first = Unique("F");
+            int id = Deliverer(first, Unique("L"));
             Browser b = Open("cmdDelivPersonnel");
 
-            b.Post(RowButton(b, first, "Delete"), "Delete");
-            Assert.Contains(Message("MgDlvrConfirmDelete"), b.Html);
+            b.Post(RowInput(b, first, "Delete"), "Delete");
+            Assert.Contains(Msg("MgDlvrConfirmDelete"), b.Html);
             Assert.Contains(first, b.Html);
             b.Post("DELETE_HIDDEN_FIELD", "1");
             Assert.DoesNotContain(first, b.Html);
@@ -239,14 +196,14 @@ namespace SiteTests
         [Fact]
         public void RefusesToDeleteADelivererWithDeliveries()
         {
-            string first = NewId("F");
-            int id = Deliverer(first, NewId("L"));
-            Delivery(NewId("D"), id, new DateTime(2021, 5, 6));
+            string first = Unique("F");
+            int id = Deliverer(first, Unique("L"));
+            Delivery(Unique("D"), id, new DateTime(2021, 5, 6));
             Browser b = Open("cmdDelivPersonnel");
 
-            b.Post(RowButton(b, first, "Delete"), "Delete");
-            Assert.Contains(Message("MgrDlvrUsrHasDeliveries"), b.Html);
-            Assert.DoesNotContain(Message("MgDlvrConfirmDelete"), b.Html);
+            b.Post(RowInput(b, first, "Delete"), "Delete");
+            Assert.Contains(Msg("MgrDlvrUsrHasDeliveries"), b.Html);
+            Assert.DoesNotContain(Msg("MgDlvrConfirmDelete"), b.Html);
         }
     }
 }

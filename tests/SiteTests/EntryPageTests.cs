@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
@@ -18,9 +19,7 @@ namespace SiteTests
 
         static Browser LoginFromManageSchedules()
         {
-            var b = new Browser();
-            b.Get("MainForm.aspx");
-            b.Click("cmdManageScheds");
+            Browser b = Open("cmdManageScheds");
             Assert.Equal("/LoginForm.aspx", b.Url.AbsolutePath);
             return b;
         }
@@ -55,7 +54,7 @@ namespace SiteTests
         {
             var b = new Browser();
             b.Get("RssProxy.aspx");
-            string feed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/feed/news.xml");
+            string feed = Path.Combine(WebRoot, "../../stubs/feed/news.xml");
             Assert.Equal(File.ReadAllText(feed), b.Html);
         }
 
@@ -73,9 +72,7 @@ namespace SiteTests
         [Fact]
         public void HelpExitPointsBackAtItsOpener()
         {
-            var b = new Browser();
-            b.Get("MainForm.aspx");
-            b.Click("cmdViewSchedule");
+            var b = Open("cmdViewSchedule");
             Uri opener = b.Url;
             b.Get("HelpForm.aspx");
             Assert.Contains("<a id=\"hlkExit\" href=\"" + opener + "\">Exit</a>", b.Html);

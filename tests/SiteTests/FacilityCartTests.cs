@@ -1,31 +1,13 @@
-using System;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
-using Npgsql;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
     /// <summary>Health facilities (ManageFacilitiesForm) and stock lists (ManageCartsForm).</summary>
     public class FacilityCartTests
     {
-        static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("PGDATABASE") ?? "stocktaker_test") +
-            ";Username=stocktaker;Password=stocktaker";
-
-        // The message the site shows for a SchedulerStrings key.
-        static string Msg(string key)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            return XDocument.Load(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")).Root.Elements("data")
-                .Single(d => (string)d.Attribute("name") == key).Element("value").Value;
-        }
-
-        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper();
-
         static Browser Page(string page)
         {
             var b = new Browser();
@@ -65,19 +47,6 @@ namespace SiteTests
         {
             b.Post(mode, mode);
             b.Post("cboCarts", cart, "__EVENTTARGET", "cboCarts");
-        }
-
-        static void Schedule(string cart, string facility)
-        {
-            using (var connection = new NpgsqlConnection(Db))
-            {
-                connection.Open();
-                var insert = new NpgsqlCommand("WITH s AS (INSERT INTO Schedule (SH_DayOfWeek, HF_ID, SH_Description) VALUES (1, @hf, 'Test') " +
-                    "RETURNING SH_ID) INSERT INTO ScheduleItem (CT_ID, SH_ID) SELECT @ct, SH_ID FROM s", connection);
-                insert.Parameters.AddWithValue("ct", cart);
-                insert.Parameters.AddWithValue("hf", facility);
-                insert.ExecuteNonQuery();
-            }
         }
 
         [Fact]
@@ -199,7 +168,7 @@ namespace SiteTests
             Assert.Equal("Moved", b.FormFields()["txtCartDescription"]);
             Assert.Equal(second, b.FormFields()["cboFacilities"]);
 
-            Schedule(cart, second);
+            ScheduleTests.Schedule(second, 1, "Test", cart);
             b.Post("cboFacilities", first, "cmdSave", "Save");
             Assert.Contains(Msg("InvUpdRecNewHfCrtFrm"), b.Html);
         }
@@ -224,7 +193,7 @@ namespace SiteTests
             string facility = AddFacility(Page("ManageFacilitiesForm.aspx"));
             var b = Page("ManageCartsForm.aspx");
             string cart = AddCart(b, facility);
-            Schedule(cart, facility);
+            ScheduleTests.Schedule(facility, 1, "Test", cart);
             SelectCart(b, "cmdDelete", cart);
             b.Post("cmdDeleteRecord", "Delete");
             Assert.Contains(Msg("MngCrtCartIsScheduled"), b.Html);

@@ -5,21 +5,18 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Web;
-using Npgsql;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
     /// <summary>DownloadHHT, GetFile and PutFile over a facility whose row and folders each test makes.</summary>
     public class HhtFileTests
     {
-        static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("PGDATABASE") ?? "stocktaker_test") +
-            ";Username=stocktaker;Password=stocktaker";
-
         // A new facility (named to sort first in the lists) with Windows-style folders mif and mof under /tmp.
         static string Facility(out string mif, out string mof, bool makeFolders = true)
         {
-            string id = "H" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string id = Unique("H");
             mif = "/tmp/sttest/" + id + "/in/";
             mof = "/tmp/sttest/" + id + "/out/";
             if (makeFolders)
@@ -27,17 +24,8 @@ namespace SiteTests
                 Directory.CreateDirectory(mif);
                 Directory.CreateDirectory(mof);
             }
-            using (var connection = new NpgsqlConnection(Db))
-            {
-                connection.Open();
-                var insert = new NpgsqlCommand("INSERT INTO HealthFacility (HF_ID, HF_Name, HF_MifPath, HF_MofPath, HF_NprPath) " +
-                    "VALUES (@id, @name, @mif, @mof, @mof)", connection);
-                insert.Parameters.AddWithValue("id", id);
-                insert.Parameters.AddWithValue("name", "000 HHT " + id);
-                insert.Parameters.AddWithValue("mif", mif.Replace('/', '\\'));
-                insert.Parameters.AddWithValue("mof", mof.Replace('/', '\\'));
-                insert.ExecuteNonQuery();
-            }
+            Sql("INSERT INTO HealthFacility (HF_ID, HF_Name, HF_MifPath, HF_MofPath, HF_NprPath) VALUES (@p0, @p1, @p2, @p3, @p3)",
+                id, "000 HHT " + id, mif.Replace('/', '\\'), mof.Replace('/', '\\'));
             return id;
         }
 
@@ -60,9 +48,8 @@ namespace SiteTests
                 content.Add(Part(new StringContent(field.Value), field.Key, null));
             content.Add(Part(new StringContent("Upload"), b.FieldName("Button1"), null));
             content.Add(Part(new ByteArrayContent(bytes), b.FieldName("FileUpload1"), fileName));
-            string action = HttpUtility.HtmlDecode(Regex.Match(b.Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
             using (var client = new HttpClient(new HttpClientHandler { CookieContainer = b.Cookies }))
-                return client.PostAsync(new Uri(b.Url, action), content).Result.Content.ReadAsStringAsync().Result;
+                return client.PostAsync(b.Action, content).Result.Content.ReadAsStringAsync().Result;
         }
 
         static HttpContent Part(HttpContent part, string name, string fileName)

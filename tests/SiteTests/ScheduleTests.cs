@@ -1,33 +1,12 @@
 using System;
-using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
-using System.Xml.Linq;
-using Npgsql;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
     /// <summary>Schedules: ManageScheduleForm (with 001's ListBoxValidator), ViewScheduleForm, PrintableSchedule.</summary>
     public class ScheduleTests
     {
-        static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("STOCKTAKER_DB") ?? "stocktaker_test") +
-            ";Username=stocktaker;Password=stocktaker";
-
-        static object Sql(string sql, params object[] values)
-        {
-            using (var connection = new NpgsqlConnection(Db))
-            {
-                connection.Open();
-                var command = new NpgsqlCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("p" + i, values[i]);
-                return command.ExecuteScalar();
-            }
-        }
-
-        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper();
-
         // Facilities and carts are made by other pages; here they are plain rows.
         static string Facility()
         {
@@ -43,7 +22,7 @@ namespace SiteTests
             return id;
         }
 
-        static void Schedule(string facility, int day, string description, string cart)
+        internal static void Schedule(string facility, int day, string description, string cart)
         {
             Sql("WITH s AS (INSERT INTO Schedule (SH_DayOfWeek, HF_ID, SH_Description) VALUES (@p0, @p1, @p2) RETURNING SH_ID) " +
                 "INSERT INTO ScheduleItem (CT_ID, SH_ID) SELECT @p3, SH_ID FROM s", (short)day, facility, description, cart);
@@ -56,24 +35,10 @@ namespace SiteTests
                 "FROM ScheduleItem i WHERE i.SH_ID = s.SH_ID), ''), ';') FROM Schedule s WHERE s.HF_ID = @p0 AND s.SH_DayOfWeek = 1", facility) as string;
         }
 
-        static string Msg(string key)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            return XDocument.Load(Path.Combine(dir, "003_StockTaker/src/SchedulerStrings.resx")).Root.Elements("data")
-                .Single(d => (string)d.Attribute("name") == key).Element("value").Value;
-        }
-
-        // A validator or label that shows its text (not hidden).
-        static bool Shown(Browser b, string id) => Regex.IsMatch(b.Html, "<span id=\"" + id + "\"(?![^>]*(hidden|none))[^>]*>[^<]+<");
-
         // Logged in as the seeded Manager, in Add mode (the page opens in it), facility and Monday picked.
         static Browser Manage(string facility, string mode = null)
         {
-            var b = new Browser();
-            b.LogIn("cmdManageScheds");
-            Assert.EndsWith("ManageScheduleForm.aspx", b.Url.AbsolutePath);
+            var b = LogIn("cmdManageScheds", "/ManageScheduleForm.aspx");
             if (mode != null)
                 b.Post(mode, mode.Substring(3));
             b.Post("cboFacilities", facility, "cboWeekDays", "Monday");
@@ -82,9 +47,7 @@ namespace SiteTests
 
         static Browser View(string facility)
         {
-            var b = new Browser();
-            b.Get("MainForm.aspx");
-            b.Click("cmdViewSchedule");
+            var b = Open("cmdViewSchedule");
             b.Post("cboFacility", facility);
             return b;
         }

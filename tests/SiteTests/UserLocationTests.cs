@@ -1,22 +1,14 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static SiteTests.Site;
 
 namespace SiteTests
 {
     /// <summary>Manage Users (ManageUsersForm) and Inventory Locations (ManageInventoryLocationsForm).</summary>
     public class UserLocationTests
     {
-        static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        static Browser ManageUsers()
-        {
-            var b = new Browser();
-            b.LogIn("cmdManageSchedUsers");
-            Assert.EndsWith("/ManageUsersForm.aspx", b.Url.AbsolutePath);
-            return b;
-        }
+        static Browser ManageUsers() => LogIn("cmdManageSchedUsers", "/ManageUsersForm.aspx");
 
         static void AddUser(Browser b, string name, string password, string role)
         {
@@ -38,9 +30,7 @@ namespace SiteTests
             string name = Unique("adm");
             AddUser(b, name, "pw1", "Administrator");
 
-            var c = new Browser();
-            c.LogIn("cmdManageScheds", name, "pw1");
-            Assert.EndsWith("/ManageScheduleForm.aspx", c.Url.AbsolutePath);
+            LogIn("cmdManageScheds", "/ManageScheduleForm.aspx", name, "pw1");
         }
 
         [Fact]
@@ -52,7 +42,7 @@ namespace SiteTests
             foreach (string bad in new[] { name, "a " + name })
             {
                 b.Post("txtUser", bad, "txtPassword", "pw", "cboType", "Manager", "cmdSave", "Save");
-                Assert.Matches("id=\"m_UserNameCustValidator\"[^>]*>[^<]+<", b.Html);
+                Assert.True(Shown(b, "m_UserNameCustValidator"));
             }
             b.Post("cmdEdit", "Edit");
             Assert.Single(Regex.Matches(b.Html, ">" + name + "</option>").Cast<Match>());
@@ -72,9 +62,7 @@ namespace SiteTests
             b.Post("txtUser", renamed, "cboType", "Manager", "txtPassword", "pw2", "cmdSave", "Save");
 
             // only a Manager gets into Manage Users
-            var c = new Browser();
-            c.LogIn("cmdManageSchedUsers", renamed, "pw2");
-            Assert.EndsWith("/ManageUsersForm.aspx", c.Url.AbsolutePath);
+            LogIn("cmdManageSchedUsers", "/ManageUsersForm.aspx", renamed, "pw2");
         }
 
         [Fact]
@@ -85,7 +73,7 @@ namespace SiteTests
             AddUser(b, name, "pw", "Manager");
             SelectUser(b, "cmdDelete", name);
             b.Post("cmdDeleteRecord", "Delete User");
-            Assert.Matches("id=\"mbxConfirmDeleteBox\">[^<]+<", b.Html);
+            Assert.True(Shown(b, "mbxConfirmDeleteBox"));
             Assert.Contains(">" + name + "</option>", b.Html);
             // Confirm.js posts the form while the page loads: only the fields parsed before its script go
             b.Html = b.Html.Substring(0, b.Html.IndexOf("stConfirm("));
@@ -95,24 +83,10 @@ namespace SiteTests
             SelectUser(b, "cmdDelete", "manager");
             b.Post("cmdDeleteRecord", "Delete User");
             Assert.Matches("id=\"mbxConfirmDeleteBox\"></span>", b.Html);
-            Assert.Matches("id=\"mbxMessageBox\">[^<]+<", b.Html);
+            Assert.True(Shown(b, "mbxMessageBox"));
         }
 
-        static Browser InventoryLocations()
-        {
-            var b = new Browser();
-            b.LogIn("cmdManageInventoryLocations");
-            Assert.EndsWith("/ManageInventoryLocationsForm.aspx", b.Url.AbsolutePath);
-            return b;
-        }
-
-        /// <summary>The name of the input in the grid row holding text whose value is value (a row's button or text box).</summary>
-        static string RowInput(Browser b, string text, string value)
-        {
-            string row = b.Html.Split(new[] { "<tr" }, StringSplitOptions.None).First(r => r.Contains(text));
-            string input = Regex.Matches(row, "<input[^>]*>").Cast<Match>().First(m => m.Value.Contains("value=\"" + value + "\"")).Value;
-            return Regex.Match(input, "name=\"([^\"]+)\"").Groups[1].Value;
-        }
+        static Browser InventoryLocations() => LogIn("cmdManageInventoryLocations", "/ManageInventoryLocationsForm.aspx");
 
         [Fact]
         public void AddStoresNameTrimmedUpperCaseAndRefusesEmpty()
