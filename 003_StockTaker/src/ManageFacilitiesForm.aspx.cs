@@ -459,8 +459,7 @@ namespace StockTaker
 					txtMIF.Text = "";
 					txtMOF.Text = "";
                     txtNprPath.Text = String.Empty;
-					// Filling into the existing table merges by primary key rather than replacing
-					// it; rows deleted elsewhere remain in the cached copy.
+					m_FacilityDataSet.Clear();
 					m_FacilityDataAdaptor.Fill(m_FacilityDataSet,k_szFacilityDsCacheKey);					
 					cboFacilities.DataSource = m_FacilityDataSet;
 					cboFacilities.DataTextField = "HF_Name";
@@ -468,6 +467,10 @@ namespace StockTaker
 					cboFacilities.DataBind();
 					cboFacilities.Items.Insert(0,"Select a health facility");
 					cboFacilities.SelectedIndex = 0;
+					dsFacilitys.Clear();
+					daFacilitys.Fill(dsFacilitys);
+					dgFacilitys.DataSource = dsFacilitys;
+					dgFacilitys.DataBind();
 				}
 				else
 				{
@@ -510,6 +513,7 @@ namespace StockTaker
 				txtMOF.Text = "";
 				txtNprPath.Visible = false;
 				txtNprPath.Text = "";
+				m_FacilityDataSet.Clear();
 				m_FacilityDataAdaptor.Fill(m_FacilityDataSet,k_szFacilityDsCacheKey);					
 				cboFacilities.SelectedIndex = 0;
 				cboFacilities.DataSource = m_FacilityDataSet;

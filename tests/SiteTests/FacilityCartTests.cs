@@ -24,11 +24,11 @@ namespace SiteTests
         }
 
         // Adds a facility through the page (named to sort first, so others' facilities don't shift the list).
-        static string AddFacility(Browser b)
+        static string AddFacility(Browser b, string name = "! ")
         {
             string id = Unique("F");
             b.Post("cmdAdd", "Add");
-            b.Post("txtId", id, "txtDescription", "! " + id, "txtMIF", Folder(id, "in"), "txtMOF", Folder(id, "out"), "cmdSave", "Save");
+            b.Post("txtId", id, "txtDescription", name + id, "txtMIF", Folder(id, "in"), "txtMOF", Folder(id, "out"), "cmdSave", "Save");
             Assert.Contains(Msg("SuccAddNewRecHfFrm"), b.Html);
             return id;
         }
@@ -56,6 +56,25 @@ namespace SiteTests
             string id = AddFacility(b);
             b.Get("ManageFacilitiesForm.aspx");
             Assert.Matches(">" + id + "</td>\\s*<td>! " + id + "</td>", b.Html);
+        }
+
+        // Added rows and renamed ones take their place in the name order at once, in the grid and in
+        // the list that the next Select reads by index.
+        [Fact]
+        public void FacilityListKeepsNameOrderAfterAddAndRename()
+        {
+            var b = Page("ManageFacilitiesForm.aspx");
+            string ward = "Ward " + Unique("W") + " ";
+            string m = AddFacility(b, ward + "M "), z = AddFacility(b, ward + "B ");
+            Assert.Contains("<td>" + ward + "M " + m + "</td>", b.Html);
+            Assert.Contains("<td>" + ward + "B " + z + "</td>", b.Html);
+            b.Post("cmdEdit", "Edit");
+            b.Post("cboFacilities", z, "btnFacilitySelect", "Select");
+            Assert.Equal(z, b.FormFields()["txtId"]);
+            b.Post("txtDescription", ward + "Z " + z, "cmdSave", "Save");
+            b.Post("cboFacilities", m, "btnFacilitySelect", "Select");
+            Assert.Equal(m, b.FormFields()["txtId"]);
+            Assert.Contains("value=\"\\tmp\\sttest\\" + m + "\\in\\\"", b.Html);
         }
 
         [Fact]
