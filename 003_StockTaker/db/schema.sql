@@ -28,9 +28,12 @@ CREATE TABLE ScheduleItem (
     PRIMARY KEY (CT_ID, SH_ID)
 );
 
+-- User names compare without regard to case, as text did on Jet, which the given SQL was written for.
+CREATE COLLATION NoCase (provider = icu, locale = 'und-u-ks-level2', deterministic = false);
+
 CREATE TABLE Users (
     UR_ID         serial PRIMARY KEY,
-    UR_UserName   varchar(20),
+    UR_UserName   varchar(20) COLLATE NoCase,
     UR_Password   varchar(20),
     UR_FirstName  varchar(50),
     UR_LastName   varchar(50)

@@ -41,6 +41,17 @@ namespace SiteTests
             Assert.Contains("Invalid user name or password.", b.Html);
         }
 
+        // The user name compares without regard to case, as on Jet; the password stays exact.
+        [Fact]
+        public void UserNameInOtherCaseLogsInWithTheExactPassword()
+        {
+            Browser b = LoginFromManageSchedules();
+            b.Post("txtUserName", "Manager", "txtPassword", "MANAGER", "cmdLogin", "Log in");
+            Assert.Contains("Invalid user name or password.", b.Html);
+            b.Post("txtUserName", "MANAGER", "txtPassword", "manager", "cmdLogin", "Log in");
+            Assert.Equal("/ManageScheduleForm.aspx", b.Url.AbsolutePath);
+        }
+
         [Fact]
         public void LoginCancelReturnsToMainPage()
         {

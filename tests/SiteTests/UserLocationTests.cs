@@ -39,7 +39,7 @@ namespace SiteTests
             var b = ManageUsers();
             string name = Unique("dup");
             AddUser(b, name, "pw", "Manager");
-            foreach (string bad in new[] { name, "a " + name })
+            foreach (string bad in new[] { name, name.ToLower(), "a " + name })
             {
                 b.Post("txtUser", bad, "txtPassword", "pw", "cboType", "Manager", "cmdSave", "Save");
                 Assert.True(Shown(b, "m_UserNameCustValidator"));
