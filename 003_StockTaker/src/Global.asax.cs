@@ -97,14 +97,12 @@ public class Global : System.Web.HttpApplication
         string szLogFile;
         EventLogger myEventLogger = new EventLogger();
         szLogFile = ConfigurationSettings.AppSettings["LogPath"];
-        Session["CurrentError"] = "Error: " + Server.GetLastError().GetBaseException().Message;
         myEventLogger.LogEvent(Server.GetLastError().GetBaseException().Message, "StockTaker", szLogFile);
+        // Without session state (a missing page) ErrorForm can't run: ASP.NET's own error page shows
+        if (Context.Session == null)
+            return;
+        Session["CurrentError"] = "Error: " + Server.GetLastError().GetBaseException().Message;
         Server.ClearError();
-
-        if (!Request.IsAuthenticated)
-        {
-            FormsAuthentication.SetAuthCookie("errorUser", false);
-        }
 
         Server.Transfer("ErrorForm.aspx");
     }

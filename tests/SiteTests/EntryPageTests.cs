@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
 using Xunit;
 using static SiteTests.Site;
 
@@ -76,6 +78,7 @@ namespace SiteTests
             b.Get("MainForm.aspx");
             b.Post("__VIEWSTATE", "broken", "cmdViewSchedule.x", "1", "cmdViewSchedule.y", "1");
             Assert.Contains("<span id=\"lblError\" style=\"color:Red;\">Error: ", b.Html);
+            Assert.DoesNotContain(b.Cookies.GetCookies(b.Url).Cast<Cookie>(), c => c.Name.EndsWith("AUTH"));  // still not logged in
             b.Post("cmdOk", "OK");
             Assert.Equal("/MainForm.aspx", b.Url.AbsolutePath);
         }
