@@ -314,8 +314,8 @@ namespace StockTaker
 		}
 
 		/// <summary>
-		/// The Cache keys are fixed strings with no per-user part. The schedule id and item DataSet
-		/// stored under them survive between requests until ResetForm or a first load removes them.
+		/// Session keys, so each user has their own. The schedule id and item DataSet stored under
+		/// them survive between requests until ResetForm or a first load removes them.
 		/// </summary>
 		private const string k_SchedIdCacheKey = "ScheduleId";
 		/// <summary>
@@ -334,7 +334,7 @@ namespace StockTaker
 		private const string k_szDeleteForm = "Delete Schedule Form";
 
 		/// <summary>
-		/// Holds -1 when no schedule is resolved. Between postbacks the value lives in the Cache
+		/// Holds -1 when no schedule is resolved. Between postbacks the value lives in the Session
 		/// under k_SchedIdCacheKey, not in this field, because the page object is rebuilt on every
 		/// request.
 		/// </summary>
@@ -426,8 +426,8 @@ namespace StockTaker
 				this.txtNewDesc.Text = k_TempDescription;
 
 				m_CurrentScheduleId = -1;
-				Cache.Remove(k_SchedIdCacheKey);
-				Cache.Remove(k_SchedItemDsCacheKey);
+				Session.Remove(k_SchedIdCacheKey);
+				Session.Remove(k_SchedItemDsCacheKey);
 
 				return;
 			}
@@ -461,8 +461,8 @@ namespace StockTaker
 				return;
 			}
 
-			object curCacheObj = Cache[k_SchedIdCacheKey];
-			// A missing id means the cache entry was removed or expired since the schedule was
+			object curCacheObj = Session[k_SchedIdCacheKey];
+			// A missing id means the session entry was removed or expired since the schedule was
 			// picked.
 			if( curCacheObj == null )
 			{
@@ -479,7 +479,7 @@ namespace StockTaker
 			// for Rows.Find on (CT_ID, SH_ID).
 			this.m_SchedItemDataAdaptor.MissingSchemaAction = System.Data.MissingSchemaAction.AddWithKey;
 			this.m_SchedItemDataAdaptor.Fill( m_SchedItemDataSet, k_SchedItemDsCacheKey );
-			this.Cache[k_SchedItemDsCacheKey] = this.m_SchedItemDataSet;
+			this.Session[k_SchedItemDsCacheKey] = this.m_SchedItemDataSet;
 
 			this.lstScheduledCarts.DataSource = this.m_SchedItemDataSet;
 			this.lstScheduledCarts.DataTextField = "CT_ID";
@@ -549,7 +549,7 @@ namespace StockTaker
 				}
 
 				this.m_CurrentScheduleId = -1;
-				this.Cache.Remove(k_SchedIdCacheKey);
+				this.Session.Remove(k_SchedIdCacheKey);
 
 				this.m_SqlScheduleSelectCmd.Parameters["SH_DayOfWeek"].Value = this.cboWeekDays.SelectedIndex - 1;
 				this.m_SqlScheduleSelectCmd.Parameters["HF_ID"].Value = this.cboFacilities.SelectedValue;
@@ -576,7 +576,7 @@ namespace StockTaker
 					this.mbxMessageBox.Text = ResMgr.Instance.GetString("ErrDbInconsistantSchFrm");
 					return;
 				}
-				this.Cache[k_SchedIdCacheKey] = this.m_CurrentScheduleId;
+				this.Session[k_SchedIdCacheKey] = this.m_CurrentScheduleId;
 			}
 			catch
 			{
@@ -709,7 +709,7 @@ namespace StockTaker
 		{
 			try
 			{
-				object curCacheObj = this.Cache[k_SchedIdCacheKey];
+				object curCacheObj = this.Session[k_SchedIdCacheKey];
 				if( curCacheObj == null )
 				{
 					this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -717,7 +717,7 @@ namespace StockTaker
 				}
 				m_CurrentScheduleId = (int)curCacheObj;
 
-				curCacheObj = this.Cache[k_SchedItemDsCacheKey];
+				curCacheObj = this.Session[k_SchedItemDsCacheKey];
 				if( curCacheObj == null )
 				{
 					this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -835,7 +835,7 @@ namespace StockTaker
 						cmdSave.Enabled = true;
 
 						// Order matters: PopulateScheduleId must cache the id before
-						// PopluateScheduledCarts reads it back from the Cache.
+						// PopluateScheduledCarts reads it back from the Session.
 						PopluateUnscheduledCarts();
 						PopulateScheduleId();
 						PopluateScheduledCarts();
@@ -929,7 +929,7 @@ namespace StockTaker
 				// change screen when in manage mode
 				if( cmdEdit.Enabled == false )
 				{
-					object curCacheObj = this.Cache[k_SchedIdCacheKey];
+					object curCacheObj = this.Session[k_SchedIdCacheKey];
 					if( curCacheObj == null )
 					{
 						this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -937,7 +937,7 @@ namespace StockTaker
 					}
 					m_CurrentScheduleId = (int)curCacheObj;
 
-					curCacheObj = this.Cache[k_SchedItemDsCacheKey];
+					curCacheObj = this.Session[k_SchedItemDsCacheKey];
 					if( curCacheObj == null )
 					{
 						this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -1000,7 +1000,7 @@ namespace StockTaker
 				// change screen when in manage mode
 				if( cmdEdit.Enabled == false )
 				{
-					object curCacheObj = this.Cache[k_SchedIdCacheKey];
+					object curCacheObj = this.Session[k_SchedIdCacheKey];
 					if( curCacheObj == null )
 					{
 						this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -1008,7 +1008,7 @@ namespace StockTaker
 					}
 					m_CurrentScheduleId = (int)curCacheObj;
 
-					curCacheObj = this.Cache[k_SchedItemDsCacheKey];
+					curCacheObj = this.Session[k_SchedItemDsCacheKey];
 					if( curCacheObj == null )
 					{
 						this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -1100,10 +1100,11 @@ namespace StockTaker
 				// repopulate schedule description box
 				if( cmdEdit.Enabled == false )
 				{
-					nIndex = this.cboDescription.SelectedIndex;
+					string szDescription = this.txtNewDesc.Text;
 					PopulateDescription();
-					// This assumes the reloaded list still has at least as many items as the old
-					// index. The database query returns descriptions in no fixed order.
+					// The database query returns descriptions in no fixed order, so the saved
+					// description is found by its text.
+					nIndex = this.cboDescription.Items.IndexOf( this.cboDescription.Items.FindByText( szDescription ) );
 					this.cboDescription.SelectedIndex = nIndex;
 					this.txtNewDesc.Text = this.cboDescription.SelectedItem.Text;
 				}
@@ -1119,7 +1120,7 @@ namespace StockTaker
 		{
 			try
 			{
-				object curCacheObj = this.Cache[k_SchedIdCacheKey];
+				object curCacheObj = this.Session[k_SchedIdCacheKey];
 				if( curCacheObj == null )
 				{
 					this.mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -1174,8 +1175,8 @@ namespace StockTaker
 			Button ourButton = (Button)sender;
 
 			// remove cached data
-			this.Cache.Remove(k_SchedItemDsCacheKey);
-			this.Cache.Remove(k_SchedIdCacheKey);
+			this.Session.Remove(k_SchedItemDsCacheKey);
+			this.Session.Remove(k_SchedIdCacheKey);
 
 			this.lstCarts.Items.Clear();
 			this.lstScheduledCarts.Items.Clear();

@@ -78,31 +78,31 @@ namespace StockTaker
 			if(this.Page.IsPostBack == false)
 			{
                 //Record the referral page URL so that on Close command it can redirect to original page
-                //one of MainForm or SchVwrForm
-                if(Request.UrlReferrer != null)
-                    this.Cache["ReferringPage"] = Request.UrlReferrer.ToString();
+                //one of MainForm or SchVwrForm (a page of this site only)
+                if(Request.UrlReferrer != null && Request.UrlReferrer.Host == Request.Url.Host)
+                    this.Session["ReferringPage"] = Request.UrlReferrer.ToString();
                 
                 //Retrieve schedule cached data and populate labels
-                strInvMnems = (string[])this.Cache["InventoryMnems"];
+                strInvMnems = (string[])this.Session["InventoryMnems"];
                 if(strInvMnems == null)
                 {
                     mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
                     return;
                 }
-                strDescription =(string) this.Cache["Description"];
-                if(strDescription.Length == 0)
+                strDescription =(string) this.Session["Description"];
+                if(string.IsNullOrEmpty(strDescription))
                 {
                     mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
                     return;
                 }
-                strWeekDay =(string) this.Cache["WeekDay"];
-                if(strWeekDay.Length == 0)
+                strWeekDay =(string) this.Session["WeekDay"];
+                if(string.IsNullOrEmpty(strWeekDay))
                 {
                     mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
                     return;
                 }
-                strFacility =(string) this.Cache["HealthFacility"];
-                if(strFacility.Length == 0)
+                strFacility =(string) this.Session["HealthFacility"];
+                if(string.IsNullOrEmpty(strFacility))
                 {
                     mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
                     return;
@@ -134,7 +134,7 @@ namespace StockTaker
 		{
             //Return to referring page - Admin or Manager
             string strReferringPage="";
-            strReferringPage = (string)this.Cache["ReferringPage"];
+            strReferringPage = (string)this.Session["ReferringPage"];
             if(!string.IsNullOrEmpty(strReferringPage))
             {
      			Response.Redirect(strReferringPage);

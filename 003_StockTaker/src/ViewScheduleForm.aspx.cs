@@ -485,7 +485,7 @@ namespace StockTaker
 		//
 		private void cmdPrintView_Click(object sender, System.EventArgs e)
 		{
-			// prepare a collection to send the inventory items to the cache
+			// prepare a collection to send the inventory items to the session
 			ArrayList m_InventoryMnems = new ArrayList();
 
 			// An empty list or the "no carts" message line means there is nothing to print.
@@ -502,11 +502,11 @@ namespace StockTaker
 				m_InventoryMnems.Add(itItem.Text);
 			}
 
-			// send stuff to the cache
-			Cache["InventoryMnems"] = (string[]) m_InventoryMnems.ToArray(typeof(string));
-			Cache["HealthFacility"] = cboFacility.SelectedItem.Text;
-			Cache["Description"] = cboDescription.SelectedItem.Text;
-			Cache["WeekDay"] = cboWeekDay.SelectedItem.Text;
+			// send stuff to the session
+			Session["InventoryMnems"] = (string[]) m_InventoryMnems.ToArray(typeof(string));
+			Session["HealthFacility"] = cboFacility.SelectedItem.Text;
+			Session["Description"] = cboDescription.SelectedItem.Text;
+			Session["WeekDay"] = cboWeekDay.SelectedItem.Text;
 
 			// send a cookie with the HF info to the client
 			HttpCookie oHealthFacilityCookie = new HttpCookie(k_szHealthFacility, cboFacility.SelectedValue);

@@ -94,14 +94,19 @@ namespace SiteTests
         [Fact]
         public void EditsRenamesAndMovesCarts()
         {
-            string hf = Facility(), oldCart = Cart(hf), newCart = Cart(hf);
+            string hf = Facility(), oldCart = Cart(hf), newCart = Cart(hf), hf2 = Facility(), cart2 = Cart(hf2);
             Schedule(hf, 1, "Old name", oldCart);
+            Schedule(hf, 1, "Kept", Cart(hf));
+            Schedule(hf2, 1, "Other", cart2);
             var b = Manage(hf, "cmdEdit");
+            Manage(hf2, "cmdEdit");     // another manager at work meanwhile
             b.Post("lstCarts", newCart, "cmdAddCart", ">>");
             b.Post("lstScheduledCarts", oldCart, "cmdRemoveCart", "<<");
             b.Post("txtNewDesc", "New name", "cmdSave", "Save");
             Assert.Contains(Msg("SuccUpdRecSchFrm"), b.Html);
-            Assert.Equal("New name:" + newCart, Schedules(hf));
+            Assert.Contains("New name:" + newCart, Schedules(hf));
+            Assert.Equal("Other:" + cart2, Schedules(hf2));
+            Assert.Equal("New name", b.FormFields()["cboDescription"]);   // the renamed one stays selected
         }
 
         [Fact]
@@ -144,6 +149,13 @@ namespace SiteTests
                 Assert.Contains(text, b.Html);
             b.Post("cmdClose", "Close");
             Assert.EndsWith("ViewScheduleForm.aspx", b.Url.AbsolutePath);
+
+            // another user prints another facility's schedule; this user's printable page stays theirs
+            string hf2 = Facility();
+            Schedule(hf2, (int)DateTime.Today.DayOfWeek, "Printed", Cart(hf2));
+            View(hf2).Post("cmdPrintView", "Printable View");
+            b.Get("PrintableSchedule.aspx");
+            Assert.Contains("Facility " + hf + "<", b.Html);
         }
 
         [Fact]

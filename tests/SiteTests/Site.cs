@@ -6,7 +6,7 @@ using System.Xml.Linq;
 using Npgsql;
 using Xunit;
 
-// The pages keep app-wide cached state (ManageScheduleForm empties its cached schedule on every first load), so test classes running at once disturb each other.
+// The pages find rows by their place in lists that they refill on each postback (ManageFacilitiesForm), so another test's new rows would shift them: test classes run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SiteTests
