@@ -165,6 +165,8 @@ namespace StockTaker
                                                                                                                                 new System.Data.Common.DataColumnMapping("HF_MifPath", "HF_MifPath"),
                                                                                                                                 new System.Data.Common.DataColumnMapping("HF_MofPath", "HF_MofPath")})});
 			this.m_FacilityDataAdaptor.UpdateCommand = this.oleDbUpdateCommand1;
+			// A row that no longer matches its original values counts as not written (Update returns 0)
+			this.m_FacilityDataAdaptor.ContinueUpdateOnError = true;
             // 
 			// oleDbDeleteCommand1
 			// 
@@ -172,8 +174,8 @@ namespace StockTaker
 				" = ?) AND (HF_Name = ?)";
 			this.oleDbDeleteCommand1.Connection = this.m_DbConnection;
 			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_ID", System.Data.OleDb.OleDbType.VarWChar, 7, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_ID", System.Data.DataRowVersion.Original, null));
-			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_MifPath", System.Data.OleDb.OleDbType.VarWChar, 50, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_MifPath", System.Data.DataRowVersion.Original, null));
-			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_MofPath", System.Data.OleDb.OleDbType.VarWChar, 50, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_MofPath", System.Data.DataRowVersion.Original, null));
+			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_MifPath", System.Data.OleDb.OleDbType.VarWChar, 100, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_MifPath", System.Data.DataRowVersion.Original, null));
+			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_MofPath", System.Data.OleDb.OleDbType.VarWChar, 100, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_MofPath", System.Data.DataRowVersion.Original, null));
 			this.oleDbDeleteCommand1.Parameters.Add(new System.Data.OleDb.OleDbParameter("Original_HF_Name", System.Data.OleDb.OleDbType.VarWChar, 50, System.Data.ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "HF_Name", System.Data.DataRowVersion.Original, null));
 			// 
 			// oleDbInsertCommand1
@@ -213,13 +215,13 @@ namespace StockTaker
 			// 
 			this.m_sqlMifSelectCmd.CommandText = "Select HF_MifPath from HealthFacility where HF_MifPath = ?";
 			this.m_sqlMifSelectCmd.Connection = this.m_DbConnection;
-			this.m_sqlMifSelectCmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("HF_MifPath", System.Data.OleDb.OleDbType.VarWChar, 50, "HF_MifPath"));
+			this.m_sqlMifSelectCmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("HF_MifPath", System.Data.OleDb.OleDbType.VarWChar, 100, "HF_MifPath"));
 			// 
 			// m_sqlMofSelectCmd
 			// 
 			this.m_sqlMofSelectCmd.CommandText = "Select HF_MofPath from HealthFacility where HF_MofPath = ?";
 			this.m_sqlMofSelectCmd.Connection = this.m_DbConnection;
-			this.m_sqlMofSelectCmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("HF_MofPath", System.Data.OleDb.OleDbType.VarWChar, 50, "HF_MofPath"));
+			this.m_sqlMofSelectCmd.Parameters.Add(new System.Data.OleDb.OleDbParameter("HF_MofPath", System.Data.OleDb.OleDbType.VarWChar, 100, "HF_MofPath"));
 			// 
 			// m_sqlHfIdSelectCmd
 			// 
@@ -281,9 +283,8 @@ namespace StockTaker
 				cboFacilities.DataBind();
 				cboFacilities.Items.Insert(0,"Select a health facility");
 				cboFacilities.SelectedIndex = 0;
-				// The cached dataset feeds later postbacks. The cache is application-wide, so all
-				// users share this one key and a later fill by anyone replaces it.
-				Cache[k_szFacilityDsCacheKey] = m_FacilityDataSet;
+				// The cached dataset feeds this user's later postbacks.
+				Session[k_szFacilityDsCacheKey] = m_FacilityDataSet;
 				return;
 			}
 			/*************************************************
@@ -346,7 +347,7 @@ namespace StockTaker
 			cboFacilities.DataBind();
 			cboFacilities.Items.Insert(0,"Select a health facility");
 			cboFacilities.SelectedIndex = NewIndex;
-			Cache[k_szFacilityDsCacheKey] = m_FacilityDataSet;
+			Session[k_szFacilityDsCacheKey] = m_FacilityDataSet;
 		}
 
 		private void cmdMngCart_Click(object sender, System.EventArgs e)
@@ -376,7 +377,7 @@ namespace StockTaker
 				ResetForm(new Button(),null);
 				return;
 			}
-			m_FacilityDataSet = (DataSet)Cache[k_szFacilityDsCacheKey];
+			m_FacilityDataSet = (DataSet)Session[k_szFacilityDsCacheKey];
 			if (m_FacilityDataSet == null)
 			{
 				mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -426,7 +427,7 @@ namespace StockTaker
 			{
 				return;
 			}
-			m_FacilityDataSet = (DataSet)Cache[k_szFacilityDsCacheKey];
+			m_FacilityDataSet = (DataSet)Session[k_szFacilityDsCacheKey];
 			if (m_FacilityDataSet == null)
 			{
 				mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -612,7 +613,7 @@ namespace StockTaker
 			txtNprPath.Text = "";
 			cmdSave.Visible = true;
 
-			m_FacilityDataSet = (DataSet)Cache[k_szFacilityDsCacheKey];
+			m_FacilityDataSet = (DataSet)Session[k_szFacilityDsCacheKey];
 			if (m_FacilityDataSet == null)
 			{
 				mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
@@ -642,7 +643,7 @@ namespace StockTaker
 			{
 			cmdSave.Visible = true;
 			} 
-			m_FacilityDataSet = (DataSet)Cache[k_szFacilityDsCacheKey];
+			m_FacilityDataSet = (DataSet)Session[k_szFacilityDsCacheKey];
 		}
 		#endregion
 
@@ -742,8 +743,8 @@ namespace StockTaker
 			txtMOF.Text = "";
 			txtMIF.Text = "";
 			txtNprPath.Text = "";
-			// Clears the page's own dataset, not the cached copy, so the later handlers that read
-			// Cache are unaffected.
+			// This is also the dataset kept in the Session; the next postback's Page_Load refills it
+			// before any handler reads it.
 			m_FacilityDataSet.Clear();
 		}
 
@@ -772,7 +773,7 @@ namespace StockTaker
 			Retrieve the dataset from the cache and verify
 			the content.
 			**************************************************/
-			m_FacilityDataSet = (DataSet)Cache[k_szFacilityDsCacheKey];
+			m_FacilityDataSet = (DataSet)Session[k_szFacilityDsCacheKey];
 			if (m_FacilityDataSet == null)
 			{
 				mbxMessageBox.Text = ResMgr.Instance.GetString("PageExpired");
