@@ -212,6 +212,8 @@ namespace StockTaker
                                                                                                                                                                                                 new System.Data.Common.DataColumnMapping("CT_ID", "CT_ID"),
                                                                                                                                                                                                 new System.Data.Common.DataColumnMapping("HF_ID", "HF_ID")})});
             this.m_CartDataAdapter.UpdateCommand = this.oleDbUpdateCommand2;
+            // A row that no longer matches its original values counts as not written (Update returns 0)
+            this.m_CartDataAdapter.ContinueUpdateOnError = true;
             // 
             // oleDbDeleteCommand2
             // 
@@ -776,6 +778,7 @@ namespace StockTaker
                 mbxMessageBox.Text = ResMgr.Instance.GetString("FailDelRecCrtFrm") ;
             else
                 mbxMessageBox.Text = ResMgr.Instance.GetString("SuccDelRecCrtFrm") ;
+            Session.Remove(k_szCartDsCacheKey) ;    // A resent confirmation finds no cart to delete
             txtCartDescription.Text = "" ;
             txtCartDescription.Visible = false ;
             txtCartId.Text = "" ;

@@ -190,6 +190,11 @@ namespace SiteTests
             ScheduleTests.Schedule(second, 1, "Test", cart);
             b.Post("cboFacilities", first, "cmdSave", "Save");
             Assert.Contains(Msg("InvUpdRecNewHfCrtFrm"), b.Html);
+
+            // changed by someone else since it was chosen: not saved, and said so
+            Sql("UPDATE Cart SET CT_Description = 'Elsewhere' WHERE CT_ID = @p0", cart);
+            b.Post("cboFacilities", second, "cmdSave", "Save");
+            Assert.Contains(Msg("FailUpdRecCrtFrm"), b.Html);
         }
 
         [Fact]
@@ -204,6 +209,21 @@ namespace SiteTests
             b.Post("DELETE_HIDDEN_FIELD", "1");
             Assert.Contains(Msg("SuccDelRecCrtFrm"), b.Html);
             Assert.DoesNotContain(">" + cart + "</option>", b.Html);
+
+            // the confirmation sent again (a refresh) deletes nothing more
+            object carts = Sql("SELECT COUNT(*) FROM Cart");
+            b.Post("DELETE_HIDDEN_FIELD", "1");
+            Assert.Contains(Msg("PageExpired"), b.Html);
+            Assert.Equal(carts, Sql("SELECT COUNT(*) FROM Cart"));
+
+            // changed by someone else before the delete is confirmed: not deleted, and said so
+            string other = AddCart(Page("ManageCartsForm.aspx"), facility);
+            SelectCart(b, "cmdDelete", other);
+            b.Post("cmdDeleteRecord", "Delete");
+            Sql("UPDATE Cart SET CT_Description = 'Elsewhere' WHERE CT_ID = @p0", other);
+            b.Post("DELETE_HIDDEN_FIELD", "1");
+            Assert.Contains(Msg("FailDelRecCrtFrm"), b.Html);
+            Assert.Equal(1L, Sql("SELECT COUNT(*) FROM Cart WHERE CT_ID = @p0", other));
         }
 
         [Fact]
