@@ -493,7 +493,8 @@ namespace StockTaker {
 				daUsers.InsertCommand.Parameters[StUser.UR_LNAME_COL].Value = txtLastName.Text.Trim();
 
 				dbConnection.Open();
-				xact = dbConnection.BeginTransaction();
+				// A snapshot keeps users that other sessions add meanwhile out of the MAX(UR_ID) below
+				xact = dbConnection.BeginTransaction(IsolationLevel.RepeatableRead);
 				daUsers.InsertCommand.Transaction = xact;
 				daUsers.SelectCommand.Transaction = xact;
 				sqlCmdInsertRoleAssign.Transaction = xact;

@@ -42,6 +42,11 @@ namespace StockTaker
 
                 foreach (string headerKey in httpResponse.Headers)
                 {
+                    // The body arrives here already de-chunked and is written out whole
+                    if (string.Compare(headerKey, "TRANSFER-ENCODING", true) == 0)
+                    {
+                        continue;
+                    }
                     if (string.Compare(headerKey, "CONTENT-LENGTH", true) == 0)
                     {
                         contentLengthExists = true;

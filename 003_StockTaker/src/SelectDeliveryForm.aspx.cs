@@ -187,7 +187,7 @@ namespace StockTaker
 			// < ----------------------------------------------------------------- - >
 
 			// Constants
-			private const string k_szDefaultStartDate	= "#01/01/1900#";
+			private const string k_szDefaultStartDate	= "01/01/1900";
 			private const string k_szStartDateKey		= "StartDateViewStateKey";
 			
 
@@ -248,7 +248,7 @@ namespace StockTaker
 					// fill datagrid with default dates
 					this.daDeptPo.SelectCommand.Parameters["DP_DT_ID"].Value	= "%";
 					this.daDeptPo.SelectCommand.Parameters["StartDate"].Value	= k_szDefaultStartDate;
-					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= DateTime.Today.ToString("#MM/dd/yyyy#");
+					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= DateTime.Today;
 					daDeptPo.Fill(dsDeptPo);
 
 					this.dgPOs.DataSource = dsDeptPo.Tables[0];
@@ -312,7 +312,7 @@ namespace StockTaker
 					// set the dates and suppress ETPB date picker
 					try
 					{
-						daDeptPo.SelectCommand.Parameters["StartDate"].Value	= Convert.ToDateTime(this.txtStartDate.Text).ToString("#MM/dd/yyyy#");
+						daDeptPo.SelectCommand.Parameters["StartDate"].Value	= Convert.ToDateTime(this.txtStartDate.Text);
 					}
 					catch(Exception ex)
 					{
@@ -323,7 +323,7 @@ namespace StockTaker
 					{
 						try
 						{
-							daDeptPo.SelectCommand.Parameters["EndDate"].Value	= Convert.ToDateTime(this.txtEndDate.Text).ToString("#MM/dd/yyyy#");
+							daDeptPo.SelectCommand.Parameters["EndDate"].Value	= Convert.ToDateTime(this.txtEndDate.Text);
 						}
 						catch(Exception ex)
 						{
@@ -332,7 +332,7 @@ namespace StockTaker
 					}
 					else
 					{
-						daDeptPo.SelectCommand.Parameters["EndDate"].Value	= DateTime.Today.ToString("#MM/dd/yyyy#");
+						daDeptPo.SelectCommand.Parameters["EndDate"].Value	= DateTime.Today;
 					}
 
 					// set department
@@ -383,7 +383,7 @@ namespace StockTaker
 					{
 						try
 						{
-							daDeptPo.SelectCommand.Parameters["StartDate"].Value	= Convert.ToDateTime(this.txtStartDate.Text).ToString("#MM/dd/yyyy#");
+							daDeptPo.SelectCommand.Parameters["StartDate"].Value	= Convert.ToDateTime(this.txtStartDate.Text);
 						}
 						catch(Exception ex)
 						{
@@ -399,7 +399,7 @@ namespace StockTaker
 					{
 						try
 						{
-							daDeptPo.SelectCommand.Parameters["EndDate"].Value	= Convert.ToDateTime(this.txtEndDate.Text).ToString("#MM/dd/yyyy#");
+							daDeptPo.SelectCommand.Parameters["EndDate"].Value	= Convert.ToDateTime(this.txtEndDate.Text);
 						}
 						catch(Exception ex)
 						{
@@ -408,7 +408,7 @@ namespace StockTaker
 					}
 					else
 					{
-						daDeptPo.SelectCommand.Parameters["EndDate"].Value	= DateTime.Today.ToString("#MM/dd/yyyy#");
+						daDeptPo.SelectCommand.Parameters["EndDate"].Value	= DateTime.Today;
 					}
 
 					// set department
@@ -446,7 +446,7 @@ namespace StockTaker
 					this.dgPOs.Visible = true;
 
 					this.daDeptPo.SelectCommand.Parameters["StartDate"].Value = k_szDefaultStartDate;
-					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value = DateTime.Today.ToString("#MM/dd/yyyy#");
+					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value = DateTime.Today;
 					
 					// set department
 					if(this.cboDept.SelectedIndex != 0)
@@ -479,7 +479,7 @@ namespace StockTaker
 
 					// fill datagrid with default dates
 					this.daDeptPo.SelectCommand.Parameters["StartDate"].Value	= k_szDefaultStartDate;
-					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= DateTime.Today.ToString("#MM/dd/yyyy#");
+					this.daDeptPo.SelectCommand.Parameters["EndDate"].Value		= DateTime.Today;
 					this.daDeptPo.SelectCommand.Parameters["DP_DT_ID"].Value	= "%";
 					daDeptPo.Fill(dsDeptPo);
 					this.dgPOs.DataSource = dsDeptPo.Tables[0];

@@ -144,7 +144,7 @@ namespace StockTaker
 				throw new Exception(ResMgr.Instance.GetString("NoConnectionString"));
 			}
 			string strSignaturePath = System.Configuration.ConfigurationSettings.AppSettings["SignaturePath"];
-			if (dbConnection.ConnectionString == string.Empty)
+			if (string.IsNullOrEmpty(strSignaturePath))
 			{
 				throw new Exception(ResMgr.Instance.GetString("VwDelNoSigPath"));
 			}
