@@ -95,9 +95,9 @@ namespace StockTaker
                         }
 
                     }
-                    catch (Exception f)
+                    catch (Exception)
                     {
-                        Console.WriteLine("The process failed: {0}", f.ToString());
+                        throw;  // to ErrorForm, which shows the error
                     }
                 }
             }

@@ -50,9 +50,14 @@ namespace StockTaker
 				m_parmHfid.Value = HFID;
 				m_PathSelect.Parameters.Add(m_parmHfid);
 		
-				string szPath = (string)m_PathSelect.ExecuteScalar();
-				m_DbConnection.Close();
-				return szPath;
+				try
+				{
+					return (string)m_PathSelect.ExecuteScalar();
+				}
+				finally
+				{
+					m_DbConnection.Close();
+				}
 			}
 
 		}

@@ -82,10 +82,10 @@ namespace StockTaker
 			// The message is cleared on every request, so only the current action's message is
 			// shown.
 			mbxMessageBox.Text = "";
+			Page.MaintainScrollPositionOnPostBack = true;
 			
 			if (!Page.IsPostBack)
 			{
-				Page.MaintainScrollPositionOnPostBack = true;
 				RefreshDG();
 			}
 		}
@@ -151,7 +151,12 @@ namespace StockTaker
 			try
 			{
 				// The edited name is stored as typed, without the trimming and upper-casing
-				// applied on add.
+				// applied on add; it may not be empty either.
+				if ( ( (TextBox)e.Item.Cells[k_NameGridIndex].Controls[1] ).Text.Trim().Length == 0 )
+				{
+					mbxMessageBox.Text = "Inventory Location cannot have an empty name. The location was not saved.";
+					return; // goes to the finally
+				}
 				daUsers.UpdateCommand.Parameters["Name"].Value = ( (TextBox)e.Item.Cells[k_NameGridIndex].Controls[1] ).Text;
 				daUsers.UpdateCommand.Parameters["Exclude"].Value = ( (CheckBox)e.Item.Cells[k_ExcludeGridIndex].Controls[1] ).Checked;
 				daUsers.UpdateCommand.Parameters["Id"].Value = int.Parse( ( (HiddenField)e.Item.Cells[k_IdGridIndex].Controls[1] ).Value );

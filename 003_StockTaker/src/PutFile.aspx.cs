@@ -132,7 +132,7 @@ namespace StockTaker
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine("The process failed: {0}", ex.ToString());
+                        Label1.Text = "ERROR: " + ex.Message.ToString();
                     }
 
                 }
