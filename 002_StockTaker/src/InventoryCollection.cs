@@ -39,7 +39,7 @@ namespace StockTaker
 			return( List.Add( value ) );
 		}
       
-		public int IndexOf( StockItem value )
+		public int IndexOf( Inventory value )
 		{
 			return( List.IndexOf( value ) );
 		}

@@ -75,8 +75,10 @@ public class StockItemTests
 		Assert.False( inventories.InventoriesToBeRecorded() );
 		inv.StockItems.Add( new StockItem { QuantityOnHand = 0 } );
 		Assert.True( inventories.InventoriesToBeRecorded() );
-		inventories.Add( new Inventory() );
+		Inventory second = new Inventory();
+		inventories.Add( second );
 		Assert.True( inventories.InventoriesToBeUploaded() );
+		Assert.Equal( 1, inventories.IndexOf( second ) );
 	}
 
 	[Theory]
