@@ -14,10 +14,10 @@ namespace SiteTests
     /// <summary>What the site tests share: the web root, the test database and the site's messages.</summary>
     public static class Site
     {
-        static string Above(string dir) => Directory.Exists(Path.Combine(dir, "003_StockTaker")) ? dir : Above(Path.GetDirectoryName(dir));
+        static string Above(string dir) => Directory.Exists(Path.Combine(dir, "StockTakerWeb")) ? dir : Above(Path.GetDirectoryName(dir));
 
-        // The site's web root (003_StockTaker/src), found above the test's folder.
-        public static readonly string WebRoot = Path.Combine(Above(AppDomain.CurrentDomain.BaseDirectory), "003_StockTaker", "src");
+        // The site's web root (StockTakerWeb/src), found above the test's folder.
+        public static readonly string WebRoot = Path.Combine(Above(AppDomain.CurrentDomain.BaseDirectory), "StockTakerWeb", "src");
 
         // scripts/test exports STOCKTAKER_DB, the database the site under test runs on.
         static readonly string Db = "Host=127.0.0.1;Database=" + (Environment.GetEnvironmentVariable("STOCKTAKER_DB") ?? "stocktaker_test") +
