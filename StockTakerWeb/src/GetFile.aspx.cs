@@ -30,9 +30,9 @@ namespace StockTaker
 
 			protected string GetPath(string HFID, string PathType)
 			{
-				System.Data.OleDb.OleDbConnection m_DbConnection = new System.Data.OleDb.OleDbConnection();
-                m_DbConnection.ConnectionString = ConfigurationSettings.AppSettings["DbConnectionString"];
-				m_DbConnection.Open();	
+				System.Data.OleDb.OleDbConnection dbConnection = new System.Data.OleDb.OleDbConnection();
+                dbConnection.ConnectionString = ConfigurationSettings.AppSettings["DbConnectionString"];
+				dbConnection.Open();	
 				string szPathType = "";
 
 				if (PathType == "SL")
@@ -44,19 +44,19 @@ namespace StockTaker
 					szPathType = " HF_MifPath";
 				}
 	
-				OleDbCommand m_PathSelect = new OleDbCommand("SELECT " + szPathType + " FROM HealthFacility WHERE " + " HF_ID = @hfid;", m_DbConnection);
+				OleDbCommand pathSelect = new OleDbCommand("SELECT " + szPathType + " FROM HealthFacility WHERE " + " HF_ID = @hfid;", dbConnection);
 				
-				OleDbParameter m_parmHfid = new OleDbParameter("hfid", OleDbType.VarChar);
-				m_parmHfid.Value = HFID;
-				m_PathSelect.Parameters.Add(m_parmHfid);
+				OleDbParameter parmHfid = new OleDbParameter("hfid", OleDbType.VarChar);
+				parmHfid.Value = HFID;
+				pathSelect.Parameters.Add(parmHfid);
 		
 				try
 				{
-					return (string)m_PathSelect.ExecuteScalar();
+					return (string)pathSelect.ExecuteScalar();
 				}
 				finally
 				{
-					m_DbConnection.Close();
+					dbConnection.Close();
 				}
 			}
 

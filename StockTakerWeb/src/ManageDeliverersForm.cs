@@ -319,7 +319,7 @@ namespace StockTaker {
 		/// </summary>
 		private void EditUser()
 		{
-			int nUserId = - 1;
+			int nItemIndex = - 1;
 
 			try
 			{
@@ -327,13 +327,13 @@ namespace StockTaker {
 				{
 					throw (new Exception(ResMgr.Instance.GetString("PageExpired")));
 				}
-				nUserId = (int) ViewState[k_IdKey];
+				nItemIndex = (int) ViewState[k_IdKey];
 				// Cleared so that only one edit confirmation is honoured per EditCommand.
 				ViewState[k_IdKey] = null;
 
 				// The stored value is the grid ItemIndex from dgUsers_EditCommand, so it selects
 				// the row position on the reloaded grid, not a user id.
-				dgUsers.EditItemIndex = nUserId;
+				dgUsers.EditItemIndex = nItemIndex;
 				daUsers.Fill(dsUsers);
 				dgUsers.DataSource = dsUsers;
 				dgUsers.DataBind();

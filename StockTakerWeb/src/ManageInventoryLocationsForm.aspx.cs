@@ -15,8 +15,8 @@ namespace StockTaker
 	public class ManageInventoryLocationsForm : Page
 	{
 		protected OleDbConnection dbConnection;
-		protected OleDbDataAdapter daUsers;
-		protected DataSet dsUsers;
+		protected OleDbDataAdapter daLocations;
+		protected DataSet dsLocations;
 
 		protected System.Web.UI.HtmlControls.HtmlForm form1;
 		protected System.Web.UI.WebControls.Button cmdHelp;
@@ -55,26 +55,26 @@ namespace StockTaker
 			}
 
 			dbConnection = new OleDbConnection( DbConnectionString );
-			daUsers = new OleDbDataAdapter();			
-			dsUsers = new DataSet();
+			daLocations = new OleDbDataAdapter();			
+			dsLocations = new DataSet();
 
-			daUsers.InsertCommand = new OleDbCommand( "INSERT INTO InventoryLocations (Name, Exclude) VALUES (?, ?)", dbConnection );
-			daUsers.InsertCommand.Parameters.Add( new OleDbParameter( "Name", OleDbType.VarWChar, 50, "Name" ) );
+			daLocations.InsertCommand = new OleDbCommand( "INSERT INTO InventoryLocations (Name, Exclude) VALUES (?, ?)", dbConnection );
+			daLocations.InsertCommand.Parameters.Add( new OleDbParameter( "Name", OleDbType.VarWChar, 50, "Name" ) );
 			// Exclude has no source column, so the handlers always assign its value by hand before
 			// executing.
-			daUsers.InsertCommand.Parameters.Add( new OleDbParameter( "Exclude", OleDbType.Boolean ) );
+			daLocations.InsertCommand.Parameters.Add( new OleDbParameter( "Exclude", OleDbType.Boolean ) );
 
-			daUsers.DeleteCommand = new OleDbCommand( "DELETE FROM InventoryLocations WHERE (Id = ?)", dbConnection );
+			daLocations.DeleteCommand = new OleDbCommand( "DELETE FROM InventoryLocations WHERE (Id = ?)", dbConnection );
 			// The Id value comes from the original row version, but the delete handler sets it
 			// explicitly from the row's hidden field.
-			daUsers.DeleteCommand.Parameters.Add( new OleDbParameter( "Id", OleDbType.Integer, 0, ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "Id", DataRowVersion.Original, null ) );
+			daLocations.DeleteCommand.Parameters.Add( new OleDbParameter( "Id", OleDbType.Integer, 0, ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "Id", DataRowVersion.Original, null ) );
 
-			daUsers.SelectCommand = new OleDbCommand( "SELECT Id, Name, Description, Exclude, HF_ID FROM InventoryLocations", dbConnection );
+			daLocations.SelectCommand = new OleDbCommand( "SELECT Id, Name, Description, Exclude, HF_ID FROM InventoryLocations", dbConnection );
 
-			daUsers.UpdateCommand = new OleDbCommand( "UPDATE InventoryLocations SET Name = ?, Exclude = ? WHERE (Id = ?)", dbConnection );
-			daUsers.UpdateCommand.Parameters.Add( new OleDbParameter( "Name", OleDbType.VarWChar, 50, "Name" ) );
-			daUsers.UpdateCommand.Parameters.Add( new OleDbParameter( "Exclude", OleDbType.Boolean ) );
-			daUsers.UpdateCommand.Parameters.Add( new OleDbParameter( "Id", OleDbType.Integer, 0, ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "Id", DataRowVersion.Original, null ) );
+			daLocations.UpdateCommand = new OleDbCommand( "UPDATE InventoryLocations SET Name = ?, Exclude = ? WHERE (Id = ?)", dbConnection );
+			daLocations.UpdateCommand.Parameters.Add( new OleDbParameter( "Name", OleDbType.VarWChar, 50, "Name" ) );
+			daLocations.UpdateCommand.Parameters.Add( new OleDbParameter( "Exclude", OleDbType.Boolean ) );
+			daLocations.UpdateCommand.Parameters.Add( new OleDbParameter( "Id", OleDbType.Integer, 0, ParameterDirection.Input, false, ((System.Byte)(0)), ((System.Byte)(0)), "Id", DataRowVersion.Original, null ) );
 		}
 
 		protected void Page_Load(object sender, EventArgs e)
@@ -103,8 +103,8 @@ namespace StockTaker
 			dgUsers.EditItemIndex = itemIndex;
 			// The data set is created fresh in OnInit on each request, so Fill never adds
 			// duplicate rows.
-			daUsers.Fill(dsUsers);
-			dgUsers.DataSource = dsUsers;
+			daLocations.Fill(dsLocations);
+			dgUsers.DataSource = dsLocations;
 			dgUsers.DataBind();
 		}
 
@@ -129,12 +129,12 @@ namespace StockTaker
 		{
 			try
 			{
-				daUsers.DeleteCommand.Parameters["Id"].Value = int.Parse( ( (HiddenField)e.Item.Cells[k_IdGridIndex].Controls[1] ).Value );
+				daLocations.DeleteCommand.Parameters["Id"].Value = int.Parse( ( (HiddenField)e.Item.Cells[k_IdGridIndex].Controls[1] ).Value );
 
 				dbConnection.Open();
 				// Exactly one row must be affected. Any other count throws, and the finally block
 				// still closes the connection.
-				if ( daUsers.DeleteCommand.ExecuteNonQuery() != 1 )
+				if ( daLocations.DeleteCommand.ExecuteNonQuery() != 1 )
 				{
 					throw new System.Exception( "An error occured while deleting the location.  The location was not deleted.");
 				}
@@ -157,12 +157,12 @@ namespace StockTaker
 					mbxMessageBox.Text = "Inventory Location cannot have an empty name. The location was not saved.";
 					return; // goes to the finally
 				}
-				daUsers.UpdateCommand.Parameters["Name"].Value = ( (TextBox)e.Item.Cells[k_NameGridIndex].Controls[1] ).Text;
-				daUsers.UpdateCommand.Parameters["Exclude"].Value = ( (CheckBox)e.Item.Cells[k_ExcludeGridIndex].Controls[1] ).Checked;
-				daUsers.UpdateCommand.Parameters["Id"].Value = int.Parse( ( (HiddenField)e.Item.Cells[k_IdGridIndex].Controls[1] ).Value );
+				daLocations.UpdateCommand.Parameters["Name"].Value = ( (TextBox)e.Item.Cells[k_NameGridIndex].Controls[1] ).Text;
+				daLocations.UpdateCommand.Parameters["Exclude"].Value = ( (CheckBox)e.Item.Cells[k_ExcludeGridIndex].Controls[1] ).Checked;
+				daLocations.UpdateCommand.Parameters["Id"].Value = int.Parse( ( (HiddenField)e.Item.Cells[k_IdGridIndex].Controls[1] ).Value );
 
 				dbConnection.Open();
-				if ( daUsers.UpdateCommand.ExecuteNonQuery() != 1 )
+				if ( daLocations.UpdateCommand.ExecuteNonQuery() != 1 )
 				{
 					throw new System.Exception( "An error occured while updating the location.  The location was not updated.");
 				}
@@ -188,11 +188,11 @@ namespace StockTaker
 
 			    // New names are stored trimmed and in upper case. For example, " bay 3 " becomes
 			    // "BAY 3".
-			    daUsers.InsertCommand.Parameters["Name"].Value = txtName.Text.Trim().ToUpper();
-				daUsers.InsertCommand.Parameters["Exclude"].Value = chkExclude.Checked;				
+			    daLocations.InsertCommand.Parameters["Name"].Value = txtName.Text.Trim().ToUpper();
+				daLocations.InsertCommand.Parameters["Exclude"].Value = chkExclude.Checked;				
 
 				dbConnection.Open();
-				if ( daUsers.InsertCommand.ExecuteNonQuery() != 1 )
+				if ( daLocations.InsertCommand.ExecuteNonQuery() != 1 )
 				{
 					throw new System.Exception( "An error has occurred while adding an InvLoc. The InvLoc was not saved." );
 				}

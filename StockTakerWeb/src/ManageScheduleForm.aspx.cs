@@ -340,7 +340,7 @@ namespace StockTaker
 		/// </summary>
 		private int m_CurrentScheduleId;
 
-		private void PopluateUnscheduledCarts()
+		private void PopulateUnscheduledCarts()
 		{
 			// Index 0 in both dropdowns is the inserted prompt text, so there is no real facility
 			// or day to query yet.
@@ -453,7 +453,7 @@ namespace StockTaker
 		/// Loads the carts of the cached schedule id, caches the filled DataSet for later add,
 		/// remove and save postbacks, and binds the list to it.
 		/// </summary>
-		private void PopluateScheduledCarts()
+		private void PopulateScheduledCarts()
 		{
 			if( this.cboFacilities.SelectedIndex == 0 || this.cboWeekDays.SelectedIndex == 0 ||
 				this.cboDescription.Enabled == false )
@@ -835,10 +835,10 @@ namespace StockTaker
 						cmdSave.Enabled = true;
 
 						// Order matters: PopulateScheduleId must cache the id before
-						// PopluateScheduledCarts reads it back from the Session.
-						PopluateUnscheduledCarts();
+						// PopulateScheduledCarts reads it back from the Session.
+						PopulateUnscheduledCarts();
 						PopulateScheduleId();
-						PopluateScheduledCarts();
+						PopulateScheduledCarts();
 					}
 					else
 					{
@@ -874,7 +874,7 @@ namespace StockTaker
 			{
 				if ((cboFacilities.SelectedIndex != 0) && (cboWeekDays.SelectedIndex != 0)) // base index contains text
 				{
-					PopluateUnscheduledCarts();
+					PopulateUnscheduledCarts();
 					this.txtNewDesc.Text = k_TempDescription;
 					this.lstScheduledCarts.Items.Clear();
 				}
@@ -896,7 +896,7 @@ namespace StockTaker
 						cboDescription.Enabled = true;
 
 						PopulateScheduleId();
-						PopluateScheduledCarts();
+						PopulateScheduledCarts();
 					}
 					else
 					{
@@ -1142,7 +1142,7 @@ namespace StockTaker
 					this.cmdDeleteRecord.Enabled = true;
 
 					PopulateScheduleId();
-					PopluateScheduledCarts();
+					PopulateScheduledCarts();
 				}
 				else
 				{
@@ -1307,9 +1307,9 @@ namespace StockTaker
 
 			txtNewDesc.Text = cboDescription.SelectedItem.Text;
 
-			PopluateUnscheduledCarts();
+			PopulateUnscheduledCarts();
 			PopulateScheduleId();
-			PopluateScheduledCarts();
+			PopulateScheduledCarts();
 
 		}
 

@@ -241,7 +241,7 @@ namespace StockTaker
             if(Page.IsValid == false)
                 return;
        
-            OleDbDataReader sqlDsUsers=null;
+            OleDbDataReader rdrUserId=null;
             OleDbTransaction oleDbUserTrans=null;
             try
             {
@@ -261,14 +261,14 @@ namespace StockTaker
                         throw new Exception(ResMgr.Instance.GetString("FailAddNewRecUsrFrm"));
                     //insert into user Roles
                     sqlCmdSelectUser.Parameters[StUser.UR_USR_NAME_COL].Value = txtUser.Text.Trim();
-                    sqlDsUsers=sqlCmdSelectUser.ExecuteReader(System.Data.CommandBehavior.SingleResult);
-                    if(sqlDsUsers.HasRows == false)
+                    rdrUserId=sqlCmdSelectUser.ExecuteReader(System.Data.CommandBehavior.SingleResult);
+                    if(rdrUserId.HasRows == false)
                         throw new Exception(ResMgr.Instance.GetString("FailAddNewRecUsrFrm"));
                     
-                    sqlDsUsers.Read();  //Move to ID
-                    iUserId=sqlDsUsers.GetInt32(0);  //Getting ID
-                    sqlDsUsers.Close();
-                    sqlDsUsers=null;
+                    rdrUserId.Read();  //Move to ID
+                    iUserId=rdrUserId.GetInt32(0);  //Getting ID
+                    rdrUserId.Close();
+                    rdrUserId=null;
 
                     //insert new roles
                     sqlCmdInsertRoleAssign.Parameters["RA_UR_ID"].Value = iUserId;
@@ -344,10 +344,10 @@ namespace StockTaker
                 if(oleDbUserTrans != null)
                     oleDbUserTrans.Rollback();
 
-                if(sqlDsUsers != null)
+                if(rdrUserId != null)
                 {
-                    sqlDsUsers.Close();
-                    sqlDsUsers=null;
+                    rdrUserId.Close();
+                    rdrUserId=null;
                 }
                 
                 //Restore screen to normal state for next record

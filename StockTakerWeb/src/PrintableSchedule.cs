@@ -51,7 +51,7 @@ namespace StockTaker
 		/// </summary>
 		private void InitializeComponent()
         {    
-            this.cmdClose.Click += new System.EventHandler(this.Button1_Click);
+            this.cmdClose.Click += new System.EventHandler(this.cmdClose_Click);
             this.Load += new System.EventHandler(this.Page_Load);
         }
 
@@ -130,7 +130,7 @@ namespace StockTaker
 			}
 		}
 
-       	private void Button1_Click(object sender, System.EventArgs e)
+       	private void cmdClose_Click(object sender, System.EventArgs e)
 		{
             //Return to referring page - Admin or Manager
             string strReferringPage="";

@@ -486,7 +486,7 @@ namespace StockTaker
 		private void cmdPrintView_Click(object sender, System.EventArgs e)
 		{
 			// prepare a collection to send the inventory items to the session
-			ArrayList m_InventoryMnems = new ArrayList();
+			ArrayList inventoryMnems = new ArrayList();
 
 			// An empty list or the "no carts" message line means there is nothing to print.
 			if (lstCartsScheduled.Items.Count == 0 ||
@@ -499,11 +499,11 @@ namespace StockTaker
 			foreach (ListItem itItem in lstCartsScheduled.Items)
 			{
 				// add the items to a collection
-				m_InventoryMnems.Add(itItem.Text);
+				inventoryMnems.Add(itItem.Text);
 			}
 
 			// send stuff to the session
-			Session["InventoryMnems"] = (string[]) m_InventoryMnems.ToArray(typeof(string));
+			Session["InventoryMnems"] = (string[]) inventoryMnems.ToArray(typeof(string));
 			Session["HealthFacility"] = cboFacility.SelectedItem.Text;
 			Session["Description"] = cboDescription.SelectedItem.Text;
 			Session["WeekDay"] = cboWeekDay.SelectedItem.Text;
