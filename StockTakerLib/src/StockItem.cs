@@ -116,8 +116,7 @@ namespace StockTaker
 	{
 		public int Compare( Object x, Object y )
 		{
-			int locCompare = 0;
-			locCompare = string.Compare( ( ( StockItem )x ).Location, ( ( StockItem )y ).Location );
+			int locCompare = string.Compare( ( ( StockItem )x ).Location, ( ( StockItem )y ).Location );
 			if( locCompare == 0 )
 				locCompare = string.Compare( ( ( StockItem )x ).Description, ( ( StockItem )y ).Description );
 			return locCompare;

@@ -171,8 +171,6 @@ namespace StockTaker
 
         private void cmdManageFacilitys_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            string szCurrRole = UserType.NotInUse.ToString();
-            StringBuilder szLoginQueryString = new StringBuilder();
             try
             {
                 Response.Redirect("ManageFacilitiesForm.aspx");

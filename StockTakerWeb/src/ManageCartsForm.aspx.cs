@@ -417,8 +417,8 @@ namespace StockTaker
                     {
                         m_DbConnection.Open() ;
                         // This takes the id from the cached row, not from the text box, so the
-                        // check uses the id stored in the database before lines 414-416 overwrite
-                        // it. Those assignments must stay after this check.
+                        // check uses the id stored in the database before the assignments below
+                        // overwrite it. Those assignments must stay after this check.
                         m_sqlSchedIdSelectCmd.Parameters["CT_ID"].Value = m_CartDataSet.Tables[k_szCartDsCacheKey].Rows[0][1] ;
                         cartReader = m_sqlSchedIdSelectCmd.ExecuteReader() ;
                         if(cartReader.HasRows)  // It is involved in scheduling, do not update

@@ -710,7 +710,7 @@ namespace StockTaker
 
                 dbConnection.Open();
                 sqlCmdSelectUser.Parameters[StUser.UR_USR_NAME_COL].Value=args.Value;
-                userDataReader =(OleDbDataReader)sqlCmdSelectUser.ExecuteReader();
+                userDataReader = sqlCmdSelectUser.ExecuteReader();
                 if(userDataReader.HasRows == true)  //Username already exists
                 {
                     m_UserNameCustValidator.Text = ResMgr.Instance.GetString("InvUserNotUniqueUsrFrm");

@@ -133,8 +133,7 @@ namespace StockTaker
        	private void cmdClose_Click(object sender, System.EventArgs e)
 		{
             //Return to referring page - Admin or Manager
-            string strReferringPage="";
-            strReferringPage = (string)this.Session["ReferringPage"];
+            string strReferringPage = (string)this.Session["ReferringPage"];
             if(!string.IsNullOrEmpty(strReferringPage))
             {
      			Response.Redirect(strReferringPage);

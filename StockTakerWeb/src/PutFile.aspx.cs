@@ -81,7 +81,7 @@ namespace StockTaker
 			InitializeComponent();
 			base.OnInit(e);
 
-            m_DbConnection.ConnectionString = (string)System.Configuration.ConfigurationSettings.AppSettings["DbConnectionString"];
+            m_DbConnection.ConnectionString = System.Configuration.ConfigurationSettings.AppSettings["DbConnectionString"];
 		}
 		#endregion
 		// < ----------------------------------------------------------------- - >
@@ -132,7 +132,7 @@ namespace StockTaker
                     }
                     catch (Exception ex)
                     {
-                        Label1.Text = "ERROR: " + ex.Message.ToString();
+                        Label1.Text = "ERROR: " + ex.Message;
                     }
 
                 }
@@ -160,7 +160,7 @@ namespace StockTaker
                 }
                 catch (Exception ex)
                 {
-                    Label1.Text = "ERROR: " + ex.Message.ToString();
+                    Label1.Text = "ERROR: " + ex.Message;
                 }
             }
             else

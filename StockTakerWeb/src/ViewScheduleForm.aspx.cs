@@ -181,8 +181,7 @@ namespace StockTaker
 				cboFacility.Items.Insert(0, "Select a Health Facility");
 
 				// find the cookie which might contain a facillity name
-				HttpCookieCollection oCookies = new HttpCookieCollection();
-				oCookies = Request.Cookies;
+				HttpCookieCollection oCookies = Request.Cookies;
 
 				// The cookie value is used only when it matches a listed facility id, so a stale
 				// or edited cookie leaves the placeholder selected.
